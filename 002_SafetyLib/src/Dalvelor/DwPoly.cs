@@ -1,0 +1,67 @@
+using LiDarHelper.BinObj.Base;
+using ScottPlot;
+using System.Windows;
+using System.Windows.Input;
+using System.Drawing;
+using System.Linq;
+using System;
+
+namespace SafetyLib.Dalvelor
+{
+    /// <summary>
+    /// 多邊型(transport to AreMask Polygon)
+    /// </summary>
+    public class DwPoly : DwPolyFix
+    {
+        private bool isDragging;
+
+        public DwPoly(Plot plot, AreaObj area)
+            : base(plot, area)
+        {
+
+        }
+
+        /// <summary>
+        /// DwPoly mouse down, 左鍵移動
+        /// </summary>
+        public override void OnMouseDown(object sender, MouseButtonEventArgs e)
+        {
+            // Right-button presses are not passed to the base class, so right-dragging never picks
+            // up a single corner.
+            var pointsF = Area.Mask.Mask.Select(p => LToSPoint(p)).ToList();
+
+            // Right click is used to move "Entire Object" (Not single point).
+            if (e.RightButton != MouseButtonState.Pressed)
+            {
+                base.OnMouseDown(sender, e); // call parent class
+            }
+
+
+
+        }
+
+        /// <summary>
+        /// Dw poly move
+        /// </summary>
+        public override void OnMouseMove(object sender, MouseEventArgs e)
+        {
+            // The cursor pixel is converted to plot coordinates because the mask stores plot
+            // units.
+            System.Windows.Point location = e.GetPosition(sender as IInputElement);
+            System.Windows.Point mouseCoordinates = GetCoordinatesOfMousePixel(location.X, location.Y);
+
+            // handle point movement (activate when near point)
+            if (selectedPointIndex >= 0)
+                MovePoint((float)mouseCoordinates.X, (float)mouseCoordinates.Y);
+        }
+
+        /// <summary>
+        /// move point event
+        /// </summary>
+        protected virtual void MovePoint(float x, float y)
+        {
+            // Replaces the stored corner outright, so any other fields of the old point are lost.
+            this.Area.Mask.Mask[selectedPointIndex] = new LiDarHelper.BinObj.DwMask.DwPoint() { X = x, Y = y };
+        }
+    }
+}

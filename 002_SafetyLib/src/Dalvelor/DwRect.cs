@@ -1,0 +1,180 @@
+using System;
+using System.Drawing;
+using System.Windows;
+using System.Windows.Input;
+using LiDarHelper.BinObj.Base;
+using LiDarHelper.BinObj.DwMask;
+using LiDarHelper.BinObj.DwScott;
+using ScottPlot;
+using ScottPlot.Plottables;
+
+namespace SafetyLib.Dalvelor;
+
+public class DwRect : DwRectFix
+{
+    public override void OnMouseDown(object sender, MouseButtonEventArgs e)
+    {
+        var plotControl = (ScottPlot.WpfPlot)sender;
+
+        if (e.ChangedButton == MouseButton.Left && e.ButtonState == MouseButtonState.Pressed)
+        {
+            System.Windows.Point mousePos = e.GetPosition(plotControl);
+
+            IsMouseDown = true;
+
+            int nPosition = CheckCrossPos((float)mousePos.X, (float)mousePos.Y);
+            if (nPosition >= 0)
+            {
+                ADiag m = Mem;
+
+                if (nPosition > 0)
+                {
+                    m.fTopX = list[0].X;
+                    if (nPosition == (int)REgionPosition.Top || nPosition == (int)REgionPosition.LeftTop || nPosition == (int)REgionPosition.RightTop)
+                    {
+                        m.fTopZ = list[0].Z;
+                    }
+
+                    m.fRightX = list[1].X;
+                    if (nPosition == (int)REgionPosition.Right || nPosition == (int)REgionPosition.RightTop || nPosition == (int)REgionPosition.RightBottom)
+                    {
+                        m.fRightZ = list[1].Z;
+                    }
+
+                    m.fLeftX = list[3].X;
+                    if (nPosition == (int)REgionPosition.Left || nPosition == (int)REgionPosition.LeftTop || nPosition == (int)REgionPosition.LeftBottom)
+                    {
+                        m.fLeftZ = list[3].Z;
+                    }
+
+                    m.fBottomX = list[2].X;
+                    if (nPosition == (int)REgionPosition.Bottom || nPosition == (int)REgionPosition.LeftBottom || nPosition == (int)REgionPosition.RightBottom)
+                    {
+                        m.fBottomZ = list[2].Z;
+                    }
+
+                    m_objArea.UpdateDiagInfo(m);
+                }
+
+                m.fTopX = list[0].X;
+                m.fTopZ = list[0].Z;
+                m.fRightX = list[1].X;
+                m.fRightZ = list[1].Z;
+                m.fLeftX = list[3].X;
+                m.fLeftZ = list[3].Z;
+                m.fBottomX = list[2].X;
+                m.fBottomZ = list[2].Z;
+
+                //ppmDataList
+                int nValue = Mem.ppmDataList.Count;
+
+                //지우고
+                for (int i = 0; i < nValue; i++)
+                {
+                    Mem.ppmDataList.RemoveAt(nValue - i - 1);
+                }
+
+                //새로운 데이터를 추가해준다.
+                Mem.ppmDataList = m.ppmDataList;
+
+
+                if (mFbDiagFixFunc != null)
+                {
+                    ADiag result;
+
+                    if (ShowControlDataFrm == null)
+                    {
+                        result = mFbDiagFixFunc(Mem);
+                        Mem = result;
+                    }
+                    else
+                    {
+                        (ADiag newMem, Action func) = ShowControlDataFrm(Mem);
+                        Mem = newMem;
+
+                        MRfunc = func;
+                    }
+                }
+            }
+        }
+        OnMouseMove(sender, e);
+    }
+
+
+    public override void OnMouseMove(object sender, MouseEventArgs e)
+    {
+        var plotControl = (ScottPlot.WpfPlot)sender;
+
+        if (IsMouseDown == true)
+        {
+            System.Windows.Point mousePos = e.GetPosition(plotControl);
+            Coordinates m_startPos = plotControl.Plot.GetCoordinates((float)mousePos.X, (float)mousePos.Y);
+            MovePoint((float)m_startPos.X, (float)m_startPos.Y);
+        }
+
+        base.OnMouseMove(sender, e);
+    }
+
+
+    protected virtual void MovePoint(float x, float y)
+    {
+        int nPos = CheckCrossPos(x, y);
+        if (nPos >= 1)
+        {
+            float fTemp = list[nPos].X - x;
+            for (int i = 0; i < list.Count; i++)
+            {
+                switch (i)
+                {
+                    default:
+                        break;
+                    case (int)REgionIndex.Top:
+                    case (int)REgionIndex.Bottom:
+                        list[i] = new DwPoint(list[i].X - fTemp, list[i].Z, 0);
+                        rectList[i] = new PointF(rectList[i].X - fTemp, rectList[i].Y);
+                        break;
+                    case (int)REgionIndex.Left:
+                    case (int)REgionIndex.Right:
+                        rectList[i] = new PointF(rectList[i].X - fTemp, rectList[i].Y);
+                        list[i] = new DwPoint(list[i].X, list[i].Z, 0);
+                        break;
+                }
+            }
+            ADiag m = Mem;
+            m.fTopX = list[0].X;
+            m.fRightX = list[1].X;
+            m.fLeftX = list[3].X;
+            m.fBottomX = list[2].X;
+            m_objArea.UpdateDiagInfo(m);
+        }
+        else if (nPos >= 0)
+        {
+            float fTemp = list[nPos].Z - y;
+            for (int i = 0; i < list.Count; i++)
+            {
+                switch (i)
+                {
+                    case (int)REgionIndex.Top:
+                    case (int)REgionIndex.Bottom:
+                        rectList[i] = new PointF(rectList[i].X, rectList[i].Y - fTemp);
+                        list[i] = new DwPoint(list[i].X, list[i].Z - fTemp, 0);
+                        break;
+                    case (int)REgionIndex.Left:
+                    case (int)REgionIndex.Right:
+                        rectList[i] = new PointF(rectList[i].X, rectList[i].Y - fTemp);
+                        list[i] = new DwPoint(list[i].X, list[i].Z - fTemp, 0);
+                        break;
+                }
+
+            }
+            ADiag m = Mem;
+            m.fTopZ = list[0].Z;
+            m.fRightZ = list[1].Z;
+            m.fLeftZ = list[3].Z;
+            m.fBottomZ = list[2].Z;
+            m_objArea.UpdateDiagInfo(m);
+        }
+    }
+
+    
+}

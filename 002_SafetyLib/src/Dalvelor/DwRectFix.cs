@@ -1,0 +1,209 @@
+using System.Drawing;
+using System.Windows;
+using System.Windows.Input;
+using LiDarHelper.BinObj.Base;
+using LiDarHelper.BinObj.DwMask;
+using LiDarHelper.BinObj.DwScott;
+using LiDarHelper.BinObj.Function;
+using ScottPlot;
+using ScottPlot.Plottables;
+
+namespace SafetyLib.Dalvelor;
+
+public class DwRectFix : DwBase
+{
+    public DwRectFix(Plot plot) : base(plot)
+    {
+
+
+    }
+    public DwRectFix(Plot plot, AreaObj area) : base(plot, area)
+    {
+    }
+
+    public override void OnMouseMove(object sender, MouseEventArgs e)
+    {      
+
+        //마우스 포인터 좌표를 추출
+        var plotControl = (ScottPlot.WpfPlot)sender;
+        if (e != null)
+        {
+            //실시간분석 When the program is analyzing real-time data, the mouse is not displayed
+            if (IsRealtimeAnalyzing())
+            {
+                plotControl.Plot.Clear();
+                plotControl.Refresh();
+                return;
+            }
+
+            if (!IsMouseDown)
+            {
+                if (e.LeftButton == MouseButtonState.Released)
+                {
+                    System.Windows.Point mousePos = e.GetPosition(plotControl);
+                    Coordinates m_startPos = plotControl.Plot.GetCoordinates((float)mousePos.X, (float)mousePos.Y);
+
+                    int nPos = CheckCrossPos((float)m_startPos.X, (float)m_startPos.Y);
+                    switch ((REgionPosition)nPos)
+                    {
+                        case REgionPosition.NONE:
+                            plotControl.Cursor = System.Windows.Input.Cursors.Arrow;
+                            break;
+
+                        case REgionPosition.Left:
+                        case REgionPosition.Right:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeWE;
+                            break;
+
+                        case REgionPosition.Top:
+                        case REgionPosition.Bottom:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNS;
+                            break;
+
+                        case REgionPosition.LeftTop:
+                        case REgionPosition.RightBottom:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNWSE;
+                            break;
+
+
+
+                        case REgionPosition.LeftBottom:
+                        case REgionPosition.RightTop:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNESW;
+                            break;
+
+                    }
+
+
+                    plotControl.Refresh();
+                }
+            }
+            else
+            {
+                if (e.LeftButton == MouseButtonState.Pressed)
+                {
+                    PlotDiagNotFixed(true);
+
+                    System.Windows.Point mousePos = e.GetPosition(plotControl);
+
+                    int nPosition = CheckCrossPos((float)mousePos.X, (float)mousePos.Y);
+                    switch ((REgionPosition)nPosition)
+                    {
+                        default:
+                            break;
+                        case REgionPosition.Left:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeWE;
+
+                            PointMove[0] = list[0];
+
+                            PointMove[2] = list[2];
+
+                            SetXPoint(plotControl, mousePos, 3);
+                            SetXPoint(plotControl, mousePos, 1);
+
+
+                            break;
+
+                        case REgionPosition.Right:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeWE;
+
+                            PointMove[0] = list[0];
+                            PointMove[2] = list[2];
+
+                            SetXPoint(plotControl, mousePos, 3);
+                            SetXPoint(plotControl, mousePos, 1);
+
+
+                            break;
+                        case REgionPosition.Top:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNS;
+
+
+                            PointMove[1] = list[1];
+                            PointMove[3] = list[3];
+
+                            SetZPoint(plotControl, mousePos, 0);
+                            SetZPoint(plotControl, mousePos, 2);
+                            break;
+
+                        case REgionPosition.Bottom:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNS;
+
+
+                            PointMove[1] = list[1];
+                            PointMove[3] = list[3];
+
+                            SetZPoint(plotControl, mousePos, 0);
+                            SetZPoint(plotControl, mousePos, 2);
+                            break;
+                        case REgionPosition.LeftTop:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNWSE;
+
+
+                            PointMove[2] = list[2];
+                            PointMove[1] = list[1];
+
+                            SetXPoint(plotControl, mousePos, 3);
+                            SetZPoint(plotControl, mousePos, 0);
+                            break;
+                        case REgionPosition.RightBottom:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNWSE;
+
+                            PointMove[0] = list[0];
+                            PointMove[3] = list[3];
+                            SetXPoint(plotControl, mousePos, 1);
+                            SetZPoint(plotControl, mousePos, 2);
+                            break;
+                        case REgionPosition.LeftBottom:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNESW;
+
+                            PointMove[0] = list[0];
+                            PointMove[3] = list[3];
+                            SetXPoint(plotControl, mousePos, 3);
+                            SetZPoint(plotControl, mousePos, 2);
+
+                            break;
+
+                        case REgionPosition.RightTop:
+                            plotControl.Cursor = System.Windows.Input.Cursors.SizeNESW;
+
+                            PointMove[2] = list[2];
+                            PointMove[1] = list[1];
+                            SetXPoint(plotControl, mousePos, 1);
+                            SetZPoint(plotControl, mousePos, 0);
+
+                            break;
+                    }
+                }
+            }
+        }
+    }
+
+
+    private bool InRect(DwPoint pt, WpfPlot plot)
+    {
+        Coordinates coord = plot.Plot.GetCoordinates((float)pt.X, (float)pt.Y);
+        bool result = (0 <= coord.X && coord.X <= plot.Plot.RenderManager.LastRender.DataRect.Size.Width) && (0 <= coord.Y && coord.Y <= plot.Plot.RenderManager.LastRender.DataRect.Size.Height);
+        return result;
+    }
+
+
+    private void SetXPoint(WpfPlot plot, System.Windows.Point mousePoint, int nIndex)
+    {
+        Coordinates m_startPos = plot.Plot.GetCoordinates((float)mousePoint.X, (float)mousePoint.Y);
+
+        float value = InRect(list[nIndex], plot) ? 0.05f : 0f;
+        float fX = (m_startPos.X > 0) ? (float)(m_startPos.X - value) : 0;
+        PointMove[nIndex] = new DwPoint(fX, PointMove[nIndex].Z, 0);
+    }
+
+    private void SetZPoint(WpfPlot plot, System.Windows.Point mousePoint, int nIndex)
+    {
+        Coordinates m_startPos = plot.Plot.GetCoordinates((float)mousePoint.X, (float)mousePoint.Y);
+
+        float value = InRect(list[nIndex], plot) ? 0.05f : 0f;
+        float fX = (m_startPos.Y > 0) ? (float)(m_startPos.Y - value) : 0;
+
+        PointMove[nIndex] = new DwPoint(PointMove[nIndex].X, fX, 0);
+    }
+}

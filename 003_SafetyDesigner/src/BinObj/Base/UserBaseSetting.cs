@@ -1,0 +1,18 @@
+using System.Windows;
+using LiDarHelper.BinObj.Gs;
+
+namespace SafetyDesigner.BinObj.Base
+{
+    public class UserBaseSetting : UsrControl
+    {
+        /// <summary>
+        /// The settings image subclasses work on.
+        /// </summary>
+        protected GsBin Bin;
+
+        protected void OnLoaded(object sender, RoutedEventArgs e)
+        {
+            LangUpdate();
+        }
+    }
+}

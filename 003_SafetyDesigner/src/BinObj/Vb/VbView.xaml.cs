@@ -1,0 +1,272 @@
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Windows;
+using System.Windows.Controls;
+using static System.String;
+using SafetyDesigner.BinObj.AreaFolder;
+using SafetyDesigner.BinObj.Base;
+using SafetyDesigner.Dialog;
+using SafetyDesigner.I18n;
+using SafetyDesigner.ItemGrid.Items;
+using SafetyDesigner.Public;
+using SafetyDesigner.Public.Interface;
+using SafetyLib;
+using LiDarHelper.BinObj.Base;
+using LiDarHelper.BinObj.Gs;
+using LiDarHelper.BinObj.Vb;
+using LiDarHelper.LiDarObject.Base;
+using LiDarHelper.Public.Function;
+
+namespace SafetyDesigner.BinObj.Vb
+{
+    /// <summary>SdView - SdView</summary>
+    public partial class VbView : UserBaseView, ILangUpdate
+    {
+        /// <summary>SdView - SdView</summary>
+        /// <param name="liDar">LiDAR</param>
+        /// <param name="flash">configuration</param>
+        public VbView(LiDarBase liDar, FlashObj flash) : base(liDar, flash)
+        {
+            InitializeComponent();
+        }
+
+        /// <summary>On Loaded</summary>
+        /// <param name="sender">Associated object</param>
+        /// <param name="ex">Parameter</param>
+        protected override void OnLoaded(object sender, RoutedEventArgs ex)
+        {
+            // Must be set before the base load, which builds the drawing view from it.
+            CfView.AddPolygon = true;
+            // The base receives the empty drawing border rather than the sender as its host.
+            base.OnLoaded(view, ex);
+            LangUpdate();
+        }
+
+        /// <summary>the ChangeEvent of CfView</summary>
+        /// <param name="sender">trigger object</param>
+        /// <param name="id">the index of zone</param>
+        protected override void CfView_Changed(object sender, int id)
+        {
+            Data.SetAreaData(Model.CurrentBank.Areas[AreaId], id);
+            base.CfView_Changed(BankList, id);
+        }
+
+        /// <summary>On Bank Changed</summary>
+        /// <param name="bank">The current bank</param>
+        /// <param name="areaId">The index of zone</param>
+        protected override void Model_BankChanged(BankObj bank, int areaId)
+        {
+            if (bank == null) return;
+            // Reselecting the zone already shown does nothing, which avoids redrawing the same
+            // data.
+            if (AreaId == areaId && bank.Equals(Model.CurrentBank)) return;
+            base.Model_BankChanged(bank, areaId);
+            if (!(bank is VbBank tmp)) return;
+            if (!(tmp.Areas[areaId] is VbArea obj)) return;
+            // Zones with no output or in collaborative mode get the default circle radius of 20;
+            // every other output sizes it from MinLen.
+            switch ((SafeIdOutput) obj.OutputPinA)
+            {
+                case SafeIdOutput.None:
+                case SafeIdOutput.Collaborative:
+                    CfView.SetCircleR(20);
+                    break;
+                default:
+                    AreaInfo_ChangeEvent(obj, null);
+                    break;
+            }
+
+            Data.SetAreaData(obj);
+            foreach (var item in bankTab.Items.OfType<TabItem>())
+            {
+                // Only the tab whose Tag matches the zone index gets the debug outline; tags are
+                // "0" and "1", and non-numbers read as 0.
+                if (item.Tag.ToString().ToInt(0) != areaId) continue;
+                // StartAngle is in hundredths of a degree and is shifted by 90 degrees, with 36000
+                // added so the result never goes negative. Example: 4500 gives
+                // (4500+27000)%36000/100 = 315.0.
+                var startAngle = (obj.StartAngle + 36000 - 9000) % 36000 / 100f;
+                // The 270 degree field is split evenly across the beams; AngleCount of 0 gives
+                // infinity here and an empty loop below.
+                var sevAngle = 270f / (obj.AngleCount);
+                var d = new List<System.Drawing.PointF>();
+                for (var i = 0; i < obj.AngleCount; i++)
+                {
+                    // Range maxima are divided by 1000 before conversion, so they are taken as
+                    // millimetres and plotted in metres.
+                    d.Add(IrConvertFormat.PointToPolar(obj.Ranges[i].Max / 1000f, (startAngle + sevAngle * i)));
+                }
+
+                CfView.Dalvelor?.DebugHit.Clear();
+                CfView.Dalvelor?.DebugHit.AddRange(d);
+                break;
+            }
+        }
+
+        /// <summary>the ChangeEvent of AreaInfo</summary>
+        /// <param name="sender">trigger object</param>
+        /// <param name="e">trigger parameters</param>
+        private void AreaInfo_ChangeEvent(object sender, EventArgs e)
+        {
+            if (!(sender is VbArea tmp)) return;
+            // MinLen maps to a fixed circle radius; any value not listed falls back to 20.
+            switch (tmp.MinLen)
+            {
+                case 20:
+                    CfView.SetCircleR(1.25);
+                    break;
+                case 30:
+                    CfView.SetCircleR(1.8);
+                    break;
+                case 40:
+                    CfView.SetCircleR(2.8);
+                    break;
+                case 50:
+                    CfView.SetCircleR(3.5);
+                    break;
+                case 60:
+                    CfView.SetCircleR(3);
+                    break;
+                case 70:
+                    CfView.SetCircleR(5);
+                    break;
+                case 75:
+                    CfView.SetCircleR(5);
+                    break;
+                case 150:
+                    CfView.SetCircleR(5);
+                    break;
+                default:
+                    CfView.SetCircleR(20);
+                    break;
+            }
+
+            // The hit markers depend on the radius, so they are rebuilt after it changes and then
+            // redrawn.
+            CfView.Dalvelor?.CreateHit();
+            CfView.Dalvelor?.Draw();
+        }
+
+        #region BankList
+
+        /// <summary>CurrentBank Change</summary>
+        /// <param name="sender">trigger object</param>
+        /// <param name="e">trigger parameters</param>
+        protected override void BankList_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
+        {
+            if (!(sender is ListBox tmpH))
+            {
+                // Events with no ListBox sender or no BankItem selected are marked handled and
+                // skip the base.
+                e.Handled = true;
+                return;
+            }
+
+            if (!(tmpH.SelectedItem is BankItem item))
+            {
+                e.Handled = true;
+                return;
+            }
+            base.BankList_OnSelectionChanged(sender, e);
+            if (_bin is VbFlash flash)
+            {
+                if (item.Bank is VbBank tmp)
+                {
+                    foreach (var obj in tmp.Areas.OfType<VbArea>())
+                    {
+                        // Only off-switch and pre-warning zones reach the two output tabs; when
+                        // several zones share an output, the last one wins.
+                        switch (obj.OutputPinA)
+                        {
+                            case SafeIdOutput.OffSwitch:
+                                OSSD1.Set(flash, obj);
+                                break;
+                            case SafeIdOutput.PreWarning:
+                                OSSD2.Set(flash, obj);
+                                break;
+                        }
+                    }
+                }
+            }
+
+            grbConfig.Header = Lang.ToI18N("Bank Config")+ "[" + item.Id + "]";
+
+            title.Content = Lang.ToI18N("Regional configuration") +"[" + item.Id + "]";
+            e.Handled = true;
+        }
+
+        #endregion
+
+        /// <summary>Update multilanguage</summary>
+        public override void LangUpdate()
+        {
+            Data.LangUpdate();
+            foreach (var item in BankList.Items.OfType<ILangUpdate>())
+            {
+                item.LangUpdate();
+            }
+
+            // The bank id is appended only while a bank is selected.
+            if (BankList.SelectedItem is BankItem tmpH)
+            {
+                grbConfig.Header = Lang.ToI18N("Bank Config") + "[" + tmpH.Id + "]";
+                title.Content = Lang.ToI18N("Regional configuration") + "[" + tmpH.Id + "]";
+            }
+            else
+            {
+                grbConfig.Header = Lang.ToI18N("Bank Config");
+                title.Content = Lang.ToI18N("Regional configuration");
+            }
+
+            foreach (var item in bankTab.Items.OfType<TabItem>())
+            {
+                if (item.Content is ILangUpdate view)
+                {
+                    view.LangUpdate();
+                }
+            }
+
+            foreach (var item in spTool.Children.OfType<Border>())
+            {
+                // Each tool button's Tag doubles as its translation key for the tooltip.
+                item.ToolTip = Lang.ToI18N(item.Tag.ToString());
+            }
+        }
+
+        /// <summary>Refresh</summary>
+        /// <param name="flash">FlashObj</param>
+        /// <returns>trigger result</returns>
+        public override bool Update(FlashObj flash)
+        {
+            // Flash objects of another type are ignored but still reported as handled.
+            if (!(flash is VbFlash tmp)) return true;
+            _bin = flash;
+            var code = tmp.PinCode();
+
+            BankList.Items.Clear();
+            for (byte i = 0; i < _bin.Banks.Length; i++)
+            {
+                // Bank i is listed only when every bit of i is set in the pin code. Example: code
+                // 0b101 lists banks 0, 1, 4 and 5 but not 2 or 3.
+                if ((byte) (code & i) != i) continue;
+                var item = new BankItem(_bin.Banks[i])
+                {
+                    OSSD1 = {Content = "OUTPUT 1"},
+                    OSSD2 = {Content = "OUTPUT 2"},
+                    SSD = {Content = "OUTPUT 3"}
+                };
+                item.MenuEvent += Bank_MenuEvent;
+                BankList.Items.Add(item);
+            }
+
+            if (BankList.Items.Count > 0)
+            {
+                // The first listed bank is selected so its details load at once.
+                BankList.SelectedIndex = 0;
+            }
+
+            return true;
+        }
+    }
+}
