@@ -10,7 +10,6 @@ using LiDarHelper.BinObj.DwMask;
 using LiDarHelper.BinObj.Gs;
 using LiDarHelper.LiDarObject.LPoint;
 using LiDarHelper.Public.Function;
-using LiDarHelper.Struct;
 using SafetyLib.Dalvelor;
 using ScottPlot;
 using ScottPlot.Plottable;
@@ -25,7 +24,7 @@ namespace PointCloudView
         public DwBase Dalvelor;
         public event EventHandler<int> Changed;
 
-        public virtual void OnChanged(int id)
+        public virtual void OnChanged(int id = -1)
         {
             Changed?.Invoke(this, id);
         }
@@ -479,10 +478,9 @@ namespace PointCloudView
 
         public void Dispose()
         {
+            // Clearing the loop flag ends the refresh thread after its current pass, at most one
+            // 100 ms sleep (or a pending Dispatcher.Invoke) later.
             isLoop = false;
-            // The loop flag is cleared first, and the thread is then aborted in case it is asleep
-            // or blocked in Dispatcher.Invoke.
-            thread?.Abort();
             WpfPlot1.Plot.Clear();
         }
 

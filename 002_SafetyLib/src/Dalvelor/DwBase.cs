@@ -22,7 +22,7 @@ using ScottPlot;
 
 namespace SafetyLib.Dalvelor
 {
-    public class DwBase : Image
+    public partial class DwBase : Image
     {
         public AreaObj Area;
         public List<System.Drawing.PointF> TestHit     = new List<System.Drawing.PointF>();
@@ -86,12 +86,27 @@ namespace SafetyLib.Dalvelor
         #region Event
         public void DwBase_SizeChanged(Size size)
         {
+            // The plot takes the same size, so its pixels and the shape's bitmap agree whichever
+            // of the two hears of the size first.
+            DwPlot.Resize((float)size.Width, (float)size.Height);
             Draw();
         }
         #endregion
 
         #region Draw
-        public virtual void Draw() {}
+        /// <summary>
+        /// Draws the area's points as a closed outline, filled with FillBrush while ShowMask; the
+        /// picked vertex is ringed.
+        /// </summary>
+        public virtual void Draw()
+        {
+            var pixels = Area.Mask.Masks.Select(p => GetPixel(p)).ToList();
+            UpdateGraphicToFit(pixels);
+            if (pixels.Count < 2) return;
+            if (ShowMask && pixels.Count > 2) graphic.FillPolygon(FillBrush, pixels.ToArray());
+            graphic.DrawPolygon(BorderPen, pixels.ToArray());
+            DrawMoveIndex(pixels);
+        }
         #endregion
 
         #region Utils
@@ -116,8 +131,9 @@ namespace SafetyLib.Dalvelor
         }
         protected virtual bool ChangePoint(float x, float y, int index)
         {
-            // An index at or past the count returns false without changing the area.
-            return (Area.Point?.Count <= index) ? false : Area.ChangePoint(x, y, index);
+            // An index past the count returns false without changing the area; the count itself
+            // appends, so InitPoint can lay its corners on an empty list.
+            return (Area.Point?.Count < index) ? false : Area.ChangePoint(x, y, index);
         }
         protected bool ChangePoint(DwPoint dwP)
         {
@@ -128,24 +144,33 @@ namespace SafetyLib.Dalvelor
         #region Mouse
         public DwPoint StartDw { get; set; }
         public int MoveIndex { get; set; } = -1;
+        /// <summary>During a drag the picked vertex follows the mouse.</summary>
         public virtual void OnMouseMove(object sender, MouseEventArgs e)
         {
+            if (!IsMouseDown || MoveIndex < 0 || MoveIndex >= Area.Mask.Masks.Count) return;
+            var c = GetCoordinate(e.GetPosition(sender as IInputElement));
+            Area.Mask.Masks[MoveIndex].X = c.X;
+            Area.Mask.Masks[MoveIndex].Y = c.Y;
         }
 
+        /// <summary>A left press picks the nearest vertex and starts a drag.</summary>
         public virtual void OnMouseDown(object sender, MouseButtonEventArgs e)
         {
+            if (e.ChangedButton != MouseButton.Left) return;
+            FindMove(e.GetPosition(sender as IInputElement));
+            IsMouseDown = true;
         }
 
         protected DwPoint FindMove(Point pixel)
         {
             DwPoint p = null;
-            if (Area?.Point != null)
+            if (Area?.Mask != null)
             {
                 int index = -1;
                 double min = double.MaxValue;
-                for (int i = 0; i < Area.Point.Count; i++)
+                for (int i = 0; i < Area.Mask.Masks.Count; i++)
                 {
-                    System.Drawing.PointF pF = GetPixel(Area.Point[i]);
+                    System.Drawing.PointF pF = GetPixel(Area.Mask.Masks[i]);
                     double d = Math.Pow(pF.X - pixel.X, 2) + Math.Pow(pF.Y - pixel.Y, 2);
                     if (d < min)
                     {
@@ -155,9 +180,9 @@ namespace SafetyLib.Dalvelor
                 }
                 // A single point is never picked, so a one-point area can't be dragged; the
                 // nearest point must also lie within 10 pixels.
-                if (index >= 0 && Area.Point.Count > 1)
+                if (index >= 0 && Area.Mask.Masks.Count > 1)
                 {
-                    System.Drawing.PointF pF1 = GetPixel(Area.Point[index]);
+                    System.Drawing.PointF pF1 = GetPixel(Area.Mask.Masks[index]);
                     double dis = Math.Abs(Math.Pow(pF1.X - pixel.X, 2) + Math.Pow(pF1.Y - pixel.Y, 2));
                     // The distance is squared, so 100 means a 10-pixel radius, e.g. a point 6 px
                     // right and 8 px down gives 36 + 64 = 100 and is still taken.
@@ -169,7 +194,7 @@ namespace SafetyLib.Dalvelor
                     }
                     else
                     {
-                        p = Area.Point[index];
+                        p = Area.Mask.Masks[index];
                         MoveIndex = index;
                     }
                 }
@@ -178,8 +203,11 @@ namespace SafetyLib.Dalvelor
             return p;
         }
 
+        /// <summary>Release ends the drag and fixes the shape again; the picked vertex stays picked.</summary>
         public virtual void OnMouseUp(object sender, MouseButtonEventArgs e)
         {
+            IsMouseDown = false;
+            PlotDiagNotFixed(false);
         }
         #endregion
 
@@ -195,7 +223,8 @@ namespace SafetyLib.Dalvelor
             ChangePoint(Area.XMax, Area.YMax, 2);
             ChangePoint(Area.XMax, Area.YMin, 3);
             // The bitmap must be locked while cleared, and the full dirty rect makes the whole
-            // surface redraw.
+            // surface redraw; a shape not yet drawn has no bitmap.
+            if (WBitmap == null) return;
             WBitmap.Lock();
             WriteableBitmapUtils.ClearBitmap(WBitmap);
             WBitmap.AddDirtyRect(new Int32Rect(0, 0, WBitmap.PixelWidth, WBitmap.PixelHeight));

@@ -16,7 +16,8 @@ namespace SafetyLib.Dalvelor
         public DwOutline(Plot plot, AreaObj area)
            : base(plot, area)
         {
-
+            // A zone drawn while hidden (before it is placed on the view) is drawn when it shows.
+            IsVisibleChanged += (s, e) => Draw();
         }
 
         /// <summary>
@@ -24,11 +25,12 @@ namespace SafetyLib.Dalvelor
         /// </summary>
         public override void Draw()
         {
-            // Nothing is drawn while the zone is hidden, not even its name.
-            if (IsVisible == false) return;
+            // Nothing is drawn while the zone is hidden, not even its name, nor for an outline of
+            // fewer than two points.
+            if (IsVisible == false || Area.Mask.Masks.Count < 2) return;
 
             //end point needs to be connected with 1st point
-            var polygon = Area.Mask.Mask.ToList();
+            var polygon = Area.Mask.Masks.ToList();
             // Works on a copy of the mask list, so the resampling to 512 never changes the stored
             // zone.
             DwHelper.RebufferDwOutline(ref polygon, 512);
@@ -40,7 +42,7 @@ namespace SafetyLib.Dalvelor
             UpdateGraphicToFit( pointsF);
             // The outline colour depends on the area's source, so zones can look different while
             // being edited.
-            Color checkoutline = GetDwColorForEdit(Area.Color.PointColors.OutlineColor, Area.Source);
+            System.Drawing.Color checkoutline = GetDwColorForEdit(Area.Color.PointColors.OutlineColor, Area.Source);
             using (Pen penOutline = new Pen(checkoutline, 1.5f) { DashStyle = DashStyle.Dot })
             { graphic.DrawLines(penOutline, pointsF.ToArray()); }
 
@@ -60,7 +62,7 @@ namespace SafetyLib.Dalvelor
         private PointF LToSPoint(LiDarHelper.BinObj.DwMask.DwPoint e)
         {
             // Converts plot coordinates to pixels and truncates them to whole pixels.
-            var sPoint = plot.GetPixel(new System.Drawing.PointF(e.X, e.Y));
+            var sPoint = GetPixel(e);
             return new PointF((int)sPoint.X, (int)sPoint.Y);
         }
 

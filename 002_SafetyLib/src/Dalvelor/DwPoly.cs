@@ -28,7 +28,7 @@ namespace SafetyLib.Dalvelor
         {
             // Right-button presses are not passed to the base class, so right-dragging never picks
             // up a single corner.
-            var pointsF = Area.Mask.Mask.Select(p => LToSPoint(p)).ToList();
+            var pointsF = Area.Mask.Masks.Select(p => GetPixel(p)).ToList();
 
             // Right click is used to move "Entire Object" (Not single point).
             if (e.RightButton != MouseButtonState.Pressed)
@@ -48,10 +48,10 @@ namespace SafetyLib.Dalvelor
             // The cursor pixel is converted to plot coordinates because the mask stores plot
             // units.
             System.Windows.Point location = e.GetPosition(sender as IInputElement);
-            System.Windows.Point mouseCoordinates = GetCoordinatesOfMousePixel(location.X, location.Y);
+            var mouseCoordinates = GetCoordinate(location);
 
             // handle point movement (activate when near point)
-            if (selectedPointIndex >= 0)
+            if (MoveIndex >= 0)
                 MovePoint((float)mouseCoordinates.X, (float)mouseCoordinates.Y);
         }
 
@@ -60,8 +60,9 @@ namespace SafetyLib.Dalvelor
         /// </summary>
         protected virtual void MovePoint(float x, float y)
         {
-            // Replaces the stored corner outright, so any other fields of the old point are lost.
-            this.Area.Mask.Mask[selectedPointIndex] = new LiDarHelper.BinObj.DwMask.DwPoint() { X = x, Y = y };
+            // Replaces the stored corner outright, so any other fields of the old point but its
+            // number are lost.
+            this.Area.Mask.Masks[MoveIndex] = new LiDarHelper.BinObj.DwMask.DwPoint() { Index = Area.Mask.Masks[MoveIndex].Index, X = x, Y = y };
         }
     }
 }

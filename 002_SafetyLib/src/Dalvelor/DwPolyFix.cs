@@ -23,11 +23,12 @@ namespace SafetyLib.Dalvelor
         public virtual void AddPoint(System.Windows.Point point)
         {
             // The new point is appended after the last corner, so it closes the shape next to the
-            // first one.
-            Area.Mask.Mask.Add(new LiDarHelper.BinObj.DwMask.DwPoint()
+            // first one; the mouse pixel becomes plot units and the point takes the next number.
+            Area.Mask.Masks.Add(new LiDarHelper.BinObj.DwMask.DwPoint()
             {
-                X = (float)point.X,
-                Y = (float)point.Y,
+                Index = (short)Area.Mask.Masks.Count,
+                X = GetCoordinate(point).X,
+                Y = GetCoordinate(point).Y,
             });
 
         }
@@ -39,10 +40,10 @@ namespace SafetyLib.Dalvelor
         public override void OnMouseMove(object sender, MouseEventArgs e)
         {
             System.Windows.Point location = e.GetPosition(sender as IInputElement);
-            System.Windows.Point mouseCoordinates = GetCoordinatesOfMousePixel(location.X, location.Y);
+            var mouseCoordinates = GetCoordinate(location);
 
             // handle nearest point
-            var pointsF = this.Area.Mask.Mask.Select(p => plot.GetPixel(new PointF(p.X, p.Y))).ToList();
+            var pointsF = this.Area.Mask.Masks.Select(p => GetPixel(p)).ToList();
 
             // This compares mouse pixels with corner pixels, so the pick distance stays fixed at
             // any zoom.
@@ -50,7 +51,7 @@ namespace SafetyLib.Dalvelor
             // A miss keeps the previous selection, so a drag can go on after the cursor leaves the
             // corner.
             if (index != -1)
-                selectedPointIndex = index;
+                MoveIndex = index;
         }
 
     }

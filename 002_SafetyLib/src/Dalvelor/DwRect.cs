@@ -12,6 +12,19 @@ namespace SafetyLib.Dalvelor;
 
 public class DwRect : DwRectFix
 {
+    /// <summary>Asks the caller to adjust the rectangle a press lands on; null asks nothing.</summary>
+    public Func<ADiag, ADiag> mFbDiagFixFunc;
+
+    /// <summary>Shows a form with the rectangle's values; gives them back with an action for later.</summary>
+    public Func<ADiag, (ADiag, Action)> ShowControlDataFrm;
+
+    /// <summary>The action the form gave back.</summary>
+    public Action MRfunc;
+
+    public DwRect(Plot plot, AreaObj area) : base(plot, area)
+    {
+    }
+
     public override void OnMouseDown(object sender, MouseButtonEventArgs e)
     {
         var plotControl = (ScottPlot.WpfPlot)sender;
@@ -22,7 +35,7 @@ public class DwRect : DwRectFix
 
             IsMouseDown = true;
 
-            int nPosition = CheckCrossPos((float)mousePos.X, (float)mousePos.Y);
+            int nPosition = CheckCrossPos(GetCoordinate(mousePos).X, GetCoordinate(mousePos).Y);
             if (nPosition >= 0)
             {
                 ADiag m = Mem;
@@ -32,38 +45,38 @@ public class DwRect : DwRectFix
                     m.fTopX = list[0].X;
                     if (nPosition == (int)REgionPosition.Top || nPosition == (int)REgionPosition.LeftTop || nPosition == (int)REgionPosition.RightTop)
                     {
-                        m.fTopZ = list[0].Z;
+                        m.fTopZ = list[0].Y;
                     }
 
                     m.fRightX = list[1].X;
                     if (nPosition == (int)REgionPosition.Right || nPosition == (int)REgionPosition.RightTop || nPosition == (int)REgionPosition.RightBottom)
                     {
-                        m.fRightZ = list[1].Z;
+                        m.fRightZ = list[1].Y;
                     }
 
                     m.fLeftX = list[3].X;
                     if (nPosition == (int)REgionPosition.Left || nPosition == (int)REgionPosition.LeftTop || nPosition == (int)REgionPosition.LeftBottom)
                     {
-                        m.fLeftZ = list[3].Z;
+                        m.fLeftZ = list[3].Y;
                     }
 
                     m.fBottomX = list[2].X;
                     if (nPosition == (int)REgionPosition.Bottom || nPosition == (int)REgionPosition.LeftBottom || nPosition == (int)REgionPosition.RightBottom)
                     {
-                        m.fBottomZ = list[2].Z;
+                        m.fBottomZ = list[2].Y;
                     }
 
-                    m_objArea.UpdateDiagInfo(m);
+                    Area.UpdateDiagInfo(m);
                 }
 
                 m.fTopX = list[0].X;
-                m.fTopZ = list[0].Z;
+                m.fTopZ = list[0].Y;
                 m.fRightX = list[1].X;
-                m.fRightZ = list[1].Z;
+                m.fRightZ = list[1].Y;
                 m.fLeftX = list[3].X;
-                m.fLeftZ = list[3].Z;
+                m.fLeftZ = list[3].Y;
                 m.fBottomX = list[2].X;
-                m.fBottomZ = list[2].Z;
+                m.fBottomZ = list[2].Y;
 
                 //ppmDataList
                 int nValue = Mem.ppmDataList.Count;
@@ -121,7 +134,8 @@ public class DwRect : DwRectFix
         int nPos = CheckCrossPos(x, y);
         if (nPos >= 1)
         {
-            float fTemp = list[nPos].X - x;
+            // nPos % 4 is the edge whose X the hit position has (see REgionPosition).
+            float fTemp = list[nPos % 4].X - x;
             for (int i = 0; i < list.Count; i++)
             {
                 switch (i)
@@ -130,13 +144,11 @@ public class DwRect : DwRectFix
                         break;
                     case (int)REgionIndex.Top:
                     case (int)REgionIndex.Bottom:
-                        list[i] = new DwPoint(list[i].X - fTemp, list[i].Z, 0);
-                        rectList[i] = new PointF(rectList[i].X - fTemp, rectList[i].Y);
+                        list[i] = new DwPoint(list[i].X - fTemp, list[i].Y, 0);
                         break;
                     case (int)REgionIndex.Left:
                     case (int)REgionIndex.Right:
-                        rectList[i] = new PointF(rectList[i].X - fTemp, rectList[i].Y);
-                        list[i] = new DwPoint(list[i].X, list[i].Z, 0);
+                        list[i] = new DwPoint(list[i].X - fTemp, list[i].Y, 0);
                         break;
                 }
             }
@@ -145,34 +157,32 @@ public class DwRect : DwRectFix
             m.fRightX = list[1].X;
             m.fLeftX = list[3].X;
             m.fBottomX = list[2].X;
-            m_objArea.UpdateDiagInfo(m);
+            Area.UpdateDiagInfo(m);
         }
         else if (nPos >= 0)
         {
-            float fTemp = list[nPos].Z - y;
+            float fTemp = list[nPos].Y - y;
             for (int i = 0; i < list.Count; i++)
             {
                 switch (i)
                 {
                     case (int)REgionIndex.Top:
                     case (int)REgionIndex.Bottom:
-                        rectList[i] = new PointF(rectList[i].X, rectList[i].Y - fTemp);
-                        list[i] = new DwPoint(list[i].X, list[i].Z - fTemp, 0);
+                        list[i] = new DwPoint(list[i].X, list[i].Y - fTemp, 0);
                         break;
                     case (int)REgionIndex.Left:
                     case (int)REgionIndex.Right:
-                        rectList[i] = new PointF(rectList[i].X, rectList[i].Y - fTemp);
-                        list[i] = new DwPoint(list[i].X, list[i].Z - fTemp, 0);
+                        list[i] = new DwPoint(list[i].X, list[i].Y - fTemp, 0);
                         break;
                 }
 
             }
             ADiag m = Mem;
-            m.fTopZ = list[0].Z;
-            m.fRightZ = list[1].Z;
-            m.fLeftZ = list[3].Z;
-            m.fBottomZ = list[2].Z;
-            m_objArea.UpdateDiagInfo(m);
+            m.fTopZ = list[0].Y;
+            m.fRightZ = list[1].Y;
+            m.fLeftZ = list[3].Y;
+            m.fBottomZ = list[2].Y;
+            Area.UpdateDiagInfo(m);
         }
     }
 

@@ -1,10 +1,11 @@
+using System.Collections.Generic;
 using System.Drawing;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using LiDarHelper.BinObj.Base;
 using LiDarHelper.BinObj.DwMask;
 using LiDarHelper.BinObj.DwScott;
-using LiDarHelper.BinObj.Function;
 using ScottPlot;
 using ScottPlot.Plottables;
 
@@ -19,6 +20,27 @@ public class DwRectFix : DwBase
     }
     public DwRectFix(Plot plot, AreaObj area) : base(plot, area)
     {
+    }
+
+    /// <summary>The rectangle's edges as DwRect hands them to the area.</summary>
+    protected ADiag Mem = new ADiag();
+
+    /// <summary>
+    /// Takes the edge points from the box of the area's points, then draws the area. An empty
+    /// rectangle is laid over the area's limits first, as InitPoint lays its corners.
+    /// </summary>
+    public override void Draw()
+    {
+        if (Area.Mask.Masks.Count == 0)
+            Area.UpdateDiagInfo(new ADiag { fLeftX = Area.XMin, fRightX = Area.XMax, fTopZ = Area.YMax, fBottomZ = Area.YMin });
+        var masks = Area.Mask.Masks;
+        float l = masks.Min(p => p.X), r = masks.Max(p => p.X), b = masks.Min(p => p.Y), t = masks.Max(p => p.Y);
+        list = new List<DwPoint> { new DwPoint((l + r) / 2, t, 0), new DwPoint(r, (t + b) / 2, 0), new DwPoint((l + r) / 2, b, 0), new DwPoint(l, (t + b) / 2, 0) };
+        PointMove = list.ToArray();
+        Mem.fTopX = Mem.fBottomX = (l + r) / 2;
+        Mem.fRightZ = Mem.fLeftZ = (t + b) / 2;
+        (Mem.fTopZ, Mem.fRightX, Mem.fBottomZ, Mem.fLeftX) = (t, r, b, l);
+        base.Draw();
     }
 
     public override void OnMouseMove(object sender, MouseEventArgs e)
@@ -86,7 +108,7 @@ public class DwRectFix : DwBase
 
                     System.Windows.Point mousePos = e.GetPosition(plotControl);
 
-                    int nPosition = CheckCrossPos((float)mousePos.X, (float)mousePos.Y);
+                    int nPosition = CheckCrossPos(GetCoordinate(mousePos).X, GetCoordinate(mousePos).Y);
                     switch ((REgionPosition)nPosition)
                     {
                         default:
@@ -194,7 +216,7 @@ public class DwRectFix : DwBase
 
         float value = InRect(list[nIndex], plot) ? 0.05f : 0f;
         float fX = (m_startPos.X > 0) ? (float)(m_startPos.X - value) : 0;
-        PointMove[nIndex] = new DwPoint(fX, PointMove[nIndex].Z, 0);
+        PointMove[nIndex] = new DwPoint(fX, PointMove[nIndex].Y, 0);
     }
 
     private void SetZPoint(WpfPlot plot, System.Windows.Point mousePoint, int nIndex)

@@ -6,14 +6,13 @@ using System.Windows.Input;
 using LiDarHelper.BinObj.Base;
 using LiDarHelper.BinObj.DwMask;
 using LiDarHelper.BinObj.DwScott;
-using LiDarHelper.BinObj.Function;
 using ScottPlot;
 
 using ScottPlot.Plottables;
 
 namespace SafetyLib.Dalvelor;
 
-public class DwSector : DwBase
+public partial class DwSector : DwBase
 {
     public float R { get; set; } = 0;
 
@@ -40,7 +39,8 @@ public class DwSector : DwBase
 
     public override void Draw()
     {
-
+        // The sector shows its area's points as every shape does; the masks below add to that.
+        base.Draw();
 
         int count = base.list.Count;
 
@@ -52,10 +52,10 @@ public class DwSector : DwBase
                 return;
             }
 
-            if (m_AreaObj.GetAreaType() == AREA_TYPE.STATE || m_AreaObj.GetAreaType() == AREA_TYPE.FIELD)
+            if (Area.GetAreaType() == AREA_TYPE.STATE || Area.GetAreaType() == AREA_TYPE.FIELD)
             {
                 // 도형생성
-                Pixel pixel = m_plot.Plot.GetPixel(GetMaskCenterPos());
+                Pixel pixel = DwPlot.GetPixel(GetMaskCenterPos());
 
                 float maskSize1 = GetMaskSize(LibEnum.LineType.MASKLINE_MAX);
                 float maskSize2 = GetMaskSize(LibEnum.LineType.MASKLINE_FIRST);
@@ -64,10 +64,10 @@ public class DwSector : DwBase
 
                 float fRadiansPerPixelX = maskSize1 * 3.0f / placementX;
 
-                bool maskInfoShowType = m_plot.Plot.RightBottomMask.MaskState == DW3DMask.DwMaskState.Field;
+                bool maskInfoShowType = DwPlot.RightBottomMask.MaskState == DW3DMask.DwMaskState.Field;
 
-                int fFieldMaskCenterX = (int)(m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel().X + m_plot.Plot.RightBottomMask.FieldMaskCenterX);
-                int fFieldMaskCenterZ = (int)(m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel().Y + m_plot.Plot.RightBottomMask.FieldMaskCenterZ);
+                int fFieldMaskCenterX = (int)(DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel().X + DwPlot.RightBottomMask.FieldMaskCenterX);
+                int fFieldMaskCenterZ = (int)(DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel().Y + DwPlot.RightBottomMask.FieldMaskCenterZ);
                 int placementX1 = maskInfoShowType ? fFieldMaskCenterX : (int)pixel.X;
                 int placementY1 = maskInfoShowType ? fFieldMaskCenterZ : (int)pixel.Y;
 
@@ -79,15 +79,15 @@ public class DwSector : DwBase
 
                 Direction[] directionsFF, directionsSS;
 
-                CreatePixelCirclePoints(placementX1, -placementY1, maskSize1 * 3.0f, fRadiansPerPixelX, fStartAngle + fmaskStateSweep, fFieldSweep, m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsFF);
-                CreatePixelCirclePoints(placementX1, -placementY1, maskSize2 * 3.0f, fRadiansPerPixelX, fWarnAngle + fFieldSweep, fStartAngle + fmaskStateSweep, m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsSS);
+                CreatePixelCirclePoints(placementX1, -placementY1, maskSize1 * 3.0f, fRadiansPerPixelX, fStartAngle + fmaskStateSweep, fFieldSweep, DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsFF);
+                CreatePixelCirclePoints(placementX1, -placementY1, maskSize2 * 3.0f, fRadiansPerPixelX, fWarnAngle + fFieldSweep, fStartAngle + fmaskStateSweep, DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsSS);
 
                 //리스트를 초기화한다
                 MaskPointsMouse.Clear();
                 MaskPointsSpeed.Clear();
 
                 //마스크 포인트 
-                MaskPoints[m_AreaObj.GetAreaType()] = directionsFF.Select(item => item.DwPoint.ToDwPoint3D()).ToList();
+                MaskPoints[Area.GetAreaType()] = directionsFF.Select(item => item.DwPoint.ToDwPoint3D()).ToList();
 
                 //마우스 포인터 위치를 지정
                 MaskPointsMouse = directionsFF.Select(item => item.GetPoint()).ToList();
@@ -106,12 +106,12 @@ public class DwSector : DwBase
             {
                 double maxX = base.m_iamgeHelper.GetFovMaxLength() + 0.3;
 
-                Pixel tl = m_plot.Plot.GetPixel((double)X + maxX, (double)Y + maxX);
-                Pixel br = m_plot.Plot.GetPixel((double)X, (double)Y);
+                Pixel tl = DwPlot.GetPixel((double)X + maxX, (double)Y + maxX);
+                Pixel br = DwPlot.GetPixel((double)X, (double)Y);
 
                 float fPiOver18 = MaskConstants.fPiOver18F;
 
-                switch (m_AreaObj.GetAreaType())
+                switch (Area.GetAreaType())
                 {
                     case AREA_TYPE.STATE:
                         aeSector_StateMask = CreatePixelCircleSector(br.X, tl.X,
@@ -150,10 +150,10 @@ public class DwSector : DwBase
 
             System.Windows.Point mousePos = e.GetPosition(plotControl);
 
-            if (m_AreaObj.GetAreaType() == AREA_TYPE.STATE || m_AreaObj.GetAreaType() == AREA_TYPE.FIELD)
+            if (Area.GetAreaType() == AREA_TYPE.STATE || Area.GetAreaType() == AREA_TYPE.FIELD)
             {
                 // 도형생성
-                Pixel pixel = m_plot.Plot.GetPixel((double)mousePos.X, (double)mousePos.Y);
+                Pixel pixel = DwPlot.GetPixel((double)mousePos.X, (double)mousePos.Y);
 
                 float maskSize1 = GetMaskSize(LibEnum.LineType.MASKLINE_MAX);
                 float maskSize2 = GetMaskSize(LibEnum.LineType.MASKLINE_FIRST);
@@ -162,10 +162,10 @@ public class DwSector : DwBase
 
                 float fRadiansPerPixelX = maskSize1 * 3.0f / placementX;
 
-                bool maskInfoShowType = m_plot.Plot.RightBottomMask.MaskState == DW3DMask.DwMaskState.Field;
+                bool maskInfoShowType = DwPlot.RightBottomMask.MaskState == DW3DMask.DwMaskState.Field;
 
-                int fFieldMaskCenterX = (int)(m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel().X + m_plot.Plot.RightBottomMask.FieldMaskCenterX);
-                int fFieldMaskCenterZ = (int)(m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel().Y + m_plot.Plot.RightBottomMask.FieldMaskCenterZ);
+                int fFieldMaskCenterX = (int)(DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel().X + DwPlot.RightBottomMask.FieldMaskCenterX);
+                int fFieldMaskCenterZ = (int)(DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel().Y + DwPlot.RightBottomMask.FieldMaskCenterZ);
                 int placementX1 = maskInfoShowType ? fFieldMaskCenterX : (int)pixel.X;
                 int placementY1 = maskInfoShowType ? fFieldMaskCenterZ : (int)pixel.Y;
 
@@ -177,8 +177,8 @@ public class DwSector : DwBase
 
                 Direction[] directionsFF, directionsSS;
 
-                CreatePixelCirclePoints(placementX1, -placementY1, maskSize1 * 3.0f, fRadiansPerPixelX, fStartAngle + fmaskStateSweep, fFieldSweep, m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsFF);
-                CreatePixelCirclePoints(placementX1, -placementY1, maskSize2 * 3.0f, fRadiansPerPixelX, fWarnAngle + fFieldSweep, fStartAngle + fmaskStateSweep, m_plot.Plot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsSS);
+                CreatePixelCirclePoints(placementX1, -placementY1, maskSize1 * 3.0f, fRadiansPerPixelX, fStartAngle + fmaskStateSweep, fFieldSweep, DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsFF);
+                CreatePixelCirclePoints(placementX1, -placementY1, maskSize2 * 3.0f, fRadiansPerPixelX, fWarnAngle + fFieldSweep, fStartAngle + fmaskStateSweep, DwPlot.RenderManager.LastRender.DataRect.GetCenterPixel(), out directionsSS);
 
 
                 //리스트를 초기화한다
@@ -186,7 +186,7 @@ public class DwSector : DwBase
                 MaskPointsSpeed.Clear();
 
                 //마스크 포인트 
-                MaskPoints[m_AreaObj.GetAreaType()] = directionsFF.Select(item => item.DwPoint.ToDwPoint3D()).ToList();
+                MaskPoints[Area.GetAreaType()] = directionsFF.Select(item => item.DwPoint.ToDwPoint3D()).ToList();
 
                 //마우스 포인터 위치를 지정
                 MaskPointsMouse = directionsFF.Select(item => item.GetPoint()).ToList();
@@ -197,7 +197,7 @@ public class DwSector : DwBase
             }
 
 
-            switch (m_AreaObj.GetAreaType())
+            switch (Area.GetAreaType())
             {
                 case AREA_TYPE.STATE:
                     if (aeSector_StateMask != null)

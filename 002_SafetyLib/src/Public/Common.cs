@@ -1,7 +1,8 @@
 using System;
-using System.Dynamic;
 using System.Net;
-using System.Text.Json;
+using System.Text.Json.Nodes;
+using System.Threading.Tasks;
+using LiDarHelper.Public;
 
 namespace SafetyLib.Public;
 public static class Common
@@ -20,11 +21,11 @@ public static class Common
                 return "true";
             }
 
-            dynamic jsonObject = JsonSerializer.Deserialize<ExpandoObject>(data);
-            if (jsonObject.Code != null)
+            var jsonObject = JsonNode.Parse(data);
+            if (jsonObject["Code"] != null)
             {
-                m_pwd.ErrMsg = jsonObject.Msg;
-                m_pwd.Code = jsonObject.Code;
+                m_pwd.ErrMsg = (string)jsonObject["Msg"];
+                m_pwd.Code = (int)jsonObject["Code"];
                 return "false";
             }
             else
@@ -50,12 +51,12 @@ public static class Common
         {
             var data = UpdatePassword(CurrentInfo.Ip, old, newPw).Result;
 
-            dynamic jsonObject = JsonSerializer.Deserialize<ExpandoObject>(data);
+            var jsonObject = JsonNode.Parse(data);
 
-            if (jsonObject.Code != null)
+            if (jsonObject["Code"] != null)
             {
-                m_pwd.ErrMsg = jsonObject.Msg;
-                m_pwd.Code = jsonObject.Code;
+                m_pwd.ErrMsg = (string)jsonObject["Msg"];
+                m_pwd.Code = (int)jsonObject["Code"];
                 return "false";
             }
         }
@@ -67,4 +68,29 @@ public static class Common
 
         return "true";
     }
+
+    /// <summary>
+    /// Logs in to the scanner at ip (its command port) with password and takes it as the current
+    /// scanner. Null when the scanner has no password set: it answers nothing to a login.
+    /// </summary>
+    public static Task<string> CheckLogin(IPEndPoint ip, string password)
+    {
+        CurrentInfo.Ip = ip;
+        return Task.Run(() =>
+        {
+            var reply = LiDarCmd.SendCrptyStr($"login {password}", ip.Address.ToString());
+            return reply == "" ? null : reply;
+        });
+    }
+
+    /// <summary>Changes the password of the scanner at ip from old to newPw; the scanner's JSON answer.</summary>
+    public static Task<string> UpdatePassword(IPEndPoint ip, string old, string newPw)
+        => Task.Run(() => LiDarCmd.SendCrptyStr($"setpwd {old} {newPw}", ip.Address.ToString()));
+}
+
+/// <summary>The scanner the password calls speak to.</summary>
+public static class CurrentInfo
+{
+    /// <summary>Its command endpoint, taken by CheckLogin.</summary>
+    public static IPEndPoint Ip { get; set; }
 }
