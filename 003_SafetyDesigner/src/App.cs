@@ -1,7 +1,6 @@
 using System;
 using System.Diagnostics;
 using System.Windows;
-using LiDarHelper;
 using SafetyDesigner.I18n;
 using SafetyDesigner.Public;
 

@@ -5,7 +5,6 @@ using System.Windows;
 using System.Windows.Controls;
 using System.Windows.Input;
 using System.Windows.Media.Imaging;
-using LiDarHelper;
 using LiDarHelper.Public;
 using LiDarHelper.Public.Function;
 using SafetyDesigner.BinObj.AreaFolder;
@@ -139,6 +138,10 @@ namespace SafetyDesigner
                 m.Owner = this;
                 foreach (var menuItem in m.GetMenu())
                     MeuHelp.Items.Add(menuItem);
+                // Every page's Help items end with About.
+                var about = new BinObj.Base.UserMenuItem { Tag = "About", Header = Lang.ToI18N("About") };
+                about.Click += Menu_OnClick;
+                MeuHelp.Items.Add(about);
             }
         }
 
@@ -157,6 +160,9 @@ namespace SafetyDesigner
                             new FrmReportPin { Owner = this }.ShowDialog();
                             break;
                         }
+                    case "About":
+                        new FrmAbout { Owner = this }.ShowDialog();
+                        break;
                     case "cn":
                         {
                             // The culture changes first, so LangUpdate reads the new language.

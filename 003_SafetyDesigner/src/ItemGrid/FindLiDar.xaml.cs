@@ -198,8 +198,7 @@ namespace SafetyDesigner.ItemGrid
                         Model.OnStepPageChanged(new LiDarShow(flashObj));
                         return;
                     }
-                    // VfdFlash is created for 577 but no branch handles it here; VfConfigs only
-                    // opens for a VfFlash.
+                    // VfdFlash (577) is a VfFlash, so it opens VfConfigs through the last branch.
                     if (flashObj is VbFlash)
                     {
                         Model.OnStepPageChanged(new VbConfigs((VbFlash)flashObj, isCreate));
@@ -277,7 +276,6 @@ namespace SafetyDesigner.ItemGrid
                 var item = listBox.SelectedItem as FindLiDarItem;
                 if (item != null)
                 {
-                    lstBox.SelectedItem = item;
                     if (string.IsNullOrEmpty(item.Info.SerialNo) && !string.IsNullOrEmpty(item.Info.IP))
                     {
                         item.Info.SerialNo = GetSn(item.Info.IP);

@@ -9,7 +9,6 @@ using LiDarHelper.BinObj.Base;
 using LiDarHelper.BinObj.Gs;
 using LiDarHelper.BinObj.Vb;
 using LiDarHelper.BinObj.Vf;
-using LiDarHelper.LiDarObject;
 using LiDarHelper.LiDarObject.Base;
 using LiDarHelper.LiDarObject._2D;
 
@@ -224,7 +223,7 @@ namespace SafetyDesigner.ItemGrid
                 {
                     if (Model.CurrentLiDar != null && !string.IsNullOrEmpty(Model.CurrentLiDar.IP))
                     {
-                        System.Diagnostics.Process.Start("http://" + Model.CurrentLiDar.IP);
+                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://" + Model.CurrentLiDar.IP) {UseShellExecute = true});
                     }
                 }
                 else

@@ -4,9 +4,7 @@ using System.Linq;
 using System.Reflection;
 using System.Windows;
 using System.Windows.Controls;
-using LiDarHelper;
 using LiDarHelper.BinObj.Base;
-using LiDarHelper.Native;
 using LiDarHelper.Public;
 using LiDarHelper.Public.Function;
 using SafetyDesigner.BinObj.Base;
@@ -81,7 +79,7 @@ namespace SafetyDesigner.Public
         /// </summary>
         /// <param name="bank">数据对象</param>
         /// <param name="areaId">更改的区域ID</param>
-        public static void OnBankChanged(BankObj bank, int areaId)
+        public static void OnBankChanged(BankObj bank, int areaId = 0)
         {
             // CurrentBank is set before the handlers run, so a handler that reads
             // Model.CurrentBank sees the new bank.
@@ -91,7 +89,7 @@ namespace SafetyDesigner.Public
 
         public static event EventHandler<LiDarHelper.BinObj.Base.BankObj> BankBuild;
 
-        public static void OnBankBuild(LiDarHelper.BinObj.Base.BankObj e)
+        public static void OnBankBuild(LiDarHelper.BinObj.Base.BankObj e = null)
         {
             // The sender is always null.
             BankBuild?.Invoke(null, e);

@@ -47,7 +47,7 @@ public partial class AreaData : ILangUpdate
     /// <summary>
     ///     指定当前Mask渲染
     /// </summary>
-    public void SetAreaData(AreaObj area, int id)
+    public void SetAreaData(AreaObj area, int id = -1)
     {
         try
         {
@@ -242,7 +242,7 @@ public partial class AreaData : ILangUpdate
         outPut = 0;
         // A comma is taken as decimal point, so "1,5" parses as 1.5; parsing is culture-invariant.
         value = value.Replace(",", ".");
-        var isNumber = "-1234567890.".All(child => "-1234567890.".Contains(child));
+        var isNumber = value.All(child => "-1234567890.".Contains(child));
         return isNumber && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out outPut);
     }
 

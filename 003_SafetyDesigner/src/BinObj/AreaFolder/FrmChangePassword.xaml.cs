@@ -1,4 +1,5 @@
 using System;
+using System.Net;
 using System.Windows;
 using System.Windows.Controls;
 using LiDarHelper.Public.Function;
@@ -42,14 +43,12 @@ namespace SafetyDesigner.BinObj.AreaFolder
                 {
                     string pw = this.pOld.Password;
                     string newPw = this.pNew.Password;
-                    string url = Common.GsChangePassword(pw, newPw);
-                    string json = IrCommon.GetStringFromUrl($"http://{Model.CurrentLiDar.IP}/{url}", true, 30);
-                    if (string.IsNullOrEmpty(json))
-                        throw new Exception("Change password json Error");
-                    Pwd data = IrConvertFormat.Read<Pwd>(System.Text.Encoding.UTF8.GetBytes(json));
-                    if (data.Code != 200)
-                        throw new Exception(data.ErrMsg);
-                    MessageBox.Show(data.ErrMsg, Lang.ToI18N("Success"), MessageBoxButton.OK,
+                    // GsChangePassword changes the password on the scanner at CurrentInfo.Ip (command
+                    // port 13700) itself; "false" means the scanner refused the old password.
+                    CurrentInfo.Ip = new IPEndPoint(IPAddress.Parse(Model.CurrentLiDar.IP), 13700);
+                    if (Common.GsChangePassword(pw, newPw) != "true")
+                        throw new Exception(Lang.ToI18N("Password Error!"));
+                    MessageBox.Show(Lang.ToI18N("Success"), Lang.ToI18N("Success"), MessageBoxButton.OK,
                     MessageBoxImage.Asterisk);
                     this.Close();
                 }

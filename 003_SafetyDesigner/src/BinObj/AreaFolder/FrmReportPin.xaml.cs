@@ -59,7 +59,7 @@ namespace SafetyDesigner.BinObj.AreaFolder
 
         public void LangUpdate()
         {
-            Title = Lang.ToI18N("Wire Connection");
+            Title = Lang.ToI18N("Wire connection");
         }
     }
 }

@@ -123,6 +123,7 @@ namespace SafetyDesigner.BinObj.AreaFolder
 
             if (cmBox.Items.Count > 0)
             {
+                cmBox.IsEnabled = true;
                 // Clearing both selections first lets the -1 checks below detect a stored value
                 // that matches no list entry.
                 muteInterval.SelectedIndex = muteTime.SelectedIndex = -1;

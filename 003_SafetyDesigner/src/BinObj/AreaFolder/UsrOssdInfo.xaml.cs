@@ -56,6 +56,9 @@ namespace SafetyDesigner.BinObj.AreaFolder
             // offered.
             for (var i = 90; i < 360; i += 30) offTime.Items.Add(i);
             offTime.SelectedIndex = 0;
+            // The reset delay offers 0 to 990 in steps of 30, like the input delay.
+            cmbSleep.Items.Clear();
+            for (var i = 0; i < 1000; i += 30) cmbSleep.Items.Add(i);
 
             AreaIo = io;
             Update();

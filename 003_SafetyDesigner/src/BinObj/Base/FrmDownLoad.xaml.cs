@@ -14,6 +14,7 @@ namespace SafetyDesigner.BinObj.Base
     public partial class FrmDownLoad : Window, IDisposable
     {
         private Thread thread;
+        private TftpSession tftp;
         /// <summary>
         /// Sends data to the device as fileName over TFTP on a background thread started once the
         /// window has loaded, so the Dispatcher calls below have a live window to update.
@@ -38,7 +39,7 @@ namespace SafetyDesigner.BinObj.Base
                         // to 2.
                         if (clearTime < 2) clearTime = 2;
 
-                        using (var tftp = new TftpSession {Timeout = clearTime, Port = port})
+                        using (tftp = new TftpSession {Timeout = clearTime, Port = port})
                         {
                             // While the device is still clearing its bank no bytes move, so this
                             // loop fills the first 20% of the bar over clearTime seconds; e.g.
@@ -123,8 +124,8 @@ namespace SafetyDesigner.BinObj.Base
 
         public void Dispose()
         {
-            // Closing aborts the transfer thread, so closing mid-transfer ends the send.
-            thread?.Abort();
+            // Closing disposes the TFTP session, so closing mid-transfer ends the send and its thread.
+            tftp?.Dispose();
         }
 
         private void FrmDownLoad_OnClosing(object sender, System.ComponentModel.CancelEventArgs e)

@@ -14,6 +14,7 @@ namespace SafetyDesigner.BinObj.Base
     public partial class FrmUpLoad : Window, IDisposable
     {
         private Thread thread;
+        private TftpSession tftp;
 
         public byte[] Data;
         /// <summary>
@@ -45,7 +46,7 @@ namespace SafetyDesigner.BinObj.Base
             thread = new Thread(() =>
             {
                 Console.WriteLine("UpLoad from liDar[" + Ip + "]");
-                var tftp = new TftpSession {Timeout = 30, Port = Port};
+                tftp = new TftpSession {Timeout = 30, Port = Port};
                 try
                 {
                     tftp.Transferring += (transferred, total) =>
@@ -96,7 +97,8 @@ namespace SafetyDesigner.BinObj.Base
 
         public void Dispose()
         {
-            thread?.Abort();
+            // Disposing the TFTP session ends the transfer, so the thread ends too.
+            tftp?.Dispose();
         }
 
         private void FrmOnClosing(object sender, System.ComponentModel.CancelEventArgs e)

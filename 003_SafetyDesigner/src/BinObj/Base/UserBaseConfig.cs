@@ -33,6 +33,7 @@ namespace SafetyDesigner.BinObj.Base
         {
             FlashBin = data;
             IsOnline = isOnline;
+            Loaded += ConfigOnLoad;
             // Offline, the model is looked up by the id stored in the file; an unknown id still
             // gets a placeholder entry so later code has a current device.
             if (!isOnline)
@@ -179,7 +180,11 @@ namespace SafetyDesigner.BinObj.Base
                 // read.
                 if (paths.Cast<string>().Any(child =>
                     child.ToLower().EndsWith(".bin") && FlashBin.Load(File.ReadAllBytes(child))))
+                {
+                    // The page on show is refreshed, or its next Update would write its old fields back.
+                    if (sender is Border { Child: IUpdate update }) update.Update(FlashBin);
                     Model.OnBankChanged(FlashBin.Banks[0]);
+                }
             }
         }
 

@@ -10,6 +10,11 @@ namespace SafetyDesigner.BinObj.Base
         /// </summary>
         protected GsBin Bin;
 
+        public UserBaseSetting()
+        {
+            Loaded += OnLoaded;
+        }
+
         protected void OnLoaded(object sender, RoutedEventArgs e)
         {
             LangUpdate();

@@ -12,15 +12,12 @@ using SafetyDesigner.ItemGrid.Items;
 using LiDarHelper.BinObj.Base;
 using LiDarHelper.BinObj.DwMask;
 using LiDarHelper.LiDarObject.Base;
-using LiDarHelper.Public.CallBack;
 using LiDarHelper.Public.Function;
-using LiDarHelper.Public.Interface;
 using Microsoft.Win32;
 using PointCloudView;
 using SafetyDesigner.BinObj.AreaFolder;
 using SafetyDesigner.Public;
 using SafetyDesigner.Public.Interface;
-using SafetyDesigner.Setting.LayerFolder;
 using SafetyLib;
 
 #endregion
@@ -53,6 +50,7 @@ public abstract class UserBaseView : UsrControl, IUpdate
     {
         OleLiDar = liDar;
         _bin = flash;
+        Loaded += OnLoaded;
         // Frames are only queued here; CfView decides when to draw them.
         if (OleLiDar != null) OleLiDar.RefreshEvent += (_, e) => { CfView.AddQueue(e); };
 

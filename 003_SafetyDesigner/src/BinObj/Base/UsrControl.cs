@@ -50,12 +50,12 @@ namespace SafetyDesigner.BinObj.Base
                         // when it exists.
                         if (Model.Oem == "LGS PRO")
                         {
-                            System.Diagnostics.Process.Start("https://docs.vendor.example/safety/user-manual.html");
+                            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("https://docs.vendor.example/safety/user-manual.html") {UseShellExecute = true});
                             break;
                         }
                         var filePath = AppDomain.CurrentDomain.BaseDirectory + @"document\UserManual.pdf";
                         if (System.IO.File.Exists(filePath))
-                            System.Diagnostics.Process.Start(filePath);
+                            System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(filePath) {UseShellExecute = true});
                         break;
                     // GetMenu adds no item with this tag; it is reached only when a subclass adds
                     // one.

@@ -16,7 +16,6 @@ using SafetyDesigner.I18n;
 using SafetyDesigner.ItemGrid.FindItems;
 using SafetyDesigner.Public;
 using SafetyDesigner.Public.Interface;
-using SafetyDesigner.TreeMenu;
 using SafetyLib.Public;
 using om = SafetyDesigner.I18n.Lang;
 namespace SafetyDesigner.BinObj.Gs
@@ -174,9 +173,8 @@ namespace SafetyDesigner.BinObj.Gs
             Recovery.Click += Menu_OnClick;
             meuMuItems.Add(Recovery);
 
-            // The "Password" parent reuses the ChangePassword tag but has no click handler. Only
-            // its two children act.
-            var password = new UserMenuItem() { Tag = "ChangePassword", IsEnabled = IsOnline, Header = "Password".ToI18N() };
+            // The "Password" parent has no click handler. Only its two children act.
+            var password = new UserMenuItem() { Tag = "Password", IsEnabled = IsOnline, Header = "Password".ToI18N() };
 
             var ch = new UserMenuItem() { Tag = "ChangePassword", IsEnabled = IsOnline, Header = "ChangePassword".ToI18N() };
 

@@ -5,7 +5,6 @@ using System.Windows.Controls;
 using LiDarHelper.LiDarObject.Base;
 using SafetyDesigner.BinObj.AreaFolder;
 using SafetyDesigner.BinObj.Base;
-using SafetyDesigner.BinObj.Tab;
 using SafetyDesigner.ItemGrid.Items;
 using SafetyDesigner.Public;
 using SafetyDesigner.Public.Interface;
@@ -13,12 +12,10 @@ using SafetyLib.Dalvelor;
 using LiDarHelper.BinObj.Gs;
 using LiDarHelper.BinObj.Base;
 using SafetyDesigner.ItemGrid.FindItems;
-using SafetyDesigner.TreeMenu;
 using SafetyDesigner.I18n;
 using SafetyLib.Public;
 using LiDarHelper.Public.Function;
 using System.Drawing;
-using LiDarHelper.PcView.UsrModel;
 using System;
 
 namespace SafetyDesigner.BinObj.Gs
@@ -105,8 +102,8 @@ namespace SafetyDesigner.BinObj.Gs
         }
         private void AreaInfo_ChangeEvent(object sender, EventArgs e)
         {
-
-            if (sender is GsArea area)
+            // Only the area on show sets the circle; both OSSD tabs raise this when a bank loads.
+            if (sender is GsArea area && area == Public.Model.CurrentBank?.Areas[AreaId])
             {
                 // Maps the area's MinLen to a detection circle radius. MinLen values not listed,
                 // including 0, fall back to 20.

@@ -1,6 +1,5 @@
 using LiDarHelper.BinObj.Base;
 using LiDarHelper.BinObj.Gs;
-using LiDarHelper.LidarPro.Base;
 using LiDarHelper.Public;
 using LiDarHelper.Public.Function;
 using SafetyDesigner.Public;

@@ -192,7 +192,7 @@ namespace SafetyDesigner.BinObj.Gs
             {
                 // A pin holding a string item, such as a supply or CAN label, or holding nothing,
                 // reads as PinNone.
-                return ((PinIo?)child.Cmb.SelectedValue).GetValueOrDefault();
+                return child.Cmb.SelectedValue is PinIo io ? io : PinNone;
             }
 
             return 0;

@@ -1,12 +1,12 @@
 using LiDarHelper.BinObj.Base;
 using LiDarHelper.BinObj.Gs;
-using LiDarHelper.LidarPro.Base;
 using LiDarHelper.Public.Function;
 using SafetyDesigner.BinObj.AreaFolder;
 using SafetyDesigner.BinObj.Base;
 using SafetyDesigner.ItemGrid.Items;
 using SafetyDesigner.I18n;
 using SafetyDesigner.Public;
+using SafetyDesigner.Public.Interface;
 using System;
 using System.IO;
 using System.Linq;
@@ -21,7 +21,7 @@ namespace SafetyDesigner.BinObj.Gs;
 /// <summary>
 /// UsrConfirm.xaml 的交互逻辑
 /// </summary>
-public partial class UsrConfirm : UserBaseSetting
+public partial class UsrConfirm : UserBaseSetting, IUpdate
 {
     public UsrConfirm()
     {
@@ -119,6 +119,13 @@ public partial class UsrConfirm : UserBaseSetting
         return true;
     }
 
+    /// <summary>
+    /// The page only shows the image, so there are no edits to write back.
+    /// </summary>
+    public void Update()
+    {
+    }
+
     public override void LangUpdate()
     {
         title.Content = Lang.ToI18N("Configuration Confirm");
@@ -200,7 +207,13 @@ public partial class UsrConfirm : UserBaseSetting
         }
     }
 
+    /// <summary>
+    /// Prints the summary; choosing a PDF printer (e.g. "Microsoft Print to PDF") saves it as a PDF.
+    /// </summary>
     private void BtnPdf_OnClick(object sender, RoutedEventArgs e)
     {
+        var dialog = new PrintDialog();
+        if (dialog.ShowDialog() == true)
+            dialog.PrintVisual(Report, Lang.ToI18N("Configuration Confirm"));
     }
 }

@@ -4,12 +4,10 @@ using SafetyDesigner.BinObj.Base;
 using SafetyDesigner.I18n;
 using SafetyDesigner.Public;
 using SafetyDesigner.Public.Interface;
-using SafetyDesigner.Public.PublicConfig.Sub;
 using LiDarHelper.BinObj.Base;
 using LiDarHelper.BinObj.Vb;
 using LiDarHelper.Public.Function;
 using LiDarHelper.Public;
-using LiDarHelper.Struct.Info;
 using System.Net;
 
 namespace SafetyDesigner.BinObj.Vb

@@ -199,12 +199,12 @@ namespace SafetyDesigner.BinObj.Vb
             {
                 if (cmb.SelectedItem != null)
                 {
-                    // "OFF" fails to parse, so choosing it leaves InputDelay unchanged rather than
-                    // writing zero.
+                    // "OFF" does not parse and is stored as zero, which switches the delay off.
                     if (ushort.TryParse(cmb.SelectedItem.ToString(),out ushort u16))
                     {
                         Bin.InputDelay = u16;
                     }
+                    else Bin.InputDelay = 0;
                 }
             }
         }

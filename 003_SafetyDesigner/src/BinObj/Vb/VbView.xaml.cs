@@ -6,7 +6,6 @@ using System.Windows.Controls;
 using static System.String;
 using SafetyDesigner.BinObj.AreaFolder;
 using SafetyDesigner.BinObj.Base;
-using SafetyDesigner.Dialog;
 using SafetyDesigner.I18n;
 using SafetyDesigner.ItemGrid.Items;
 using SafetyDesigner.Public;
@@ -109,7 +108,8 @@ namespace SafetyDesigner.BinObj.Vb
         /// <param name="e">trigger parameters</param>
         private void AreaInfo_ChangeEvent(object sender, EventArgs e)
         {
-            if (!(sender is VbArea tmp)) return;
+            // Only the zone on show sizes the circle; a tab filled with another zone leaves it.
+            if (!(sender is VbArea tmp) || tmp != Model.CurrentBank.Areas[AreaId]) return;
             // MinLen maps to a fixed circle radius; any value not listed falls back to 20.
             switch (tmp.MinLen)
             {

@@ -111,7 +111,7 @@ namespace SafetyDesigner.BinObj.Vf
                         // changed since the menu was built.
                         if (IsOnline && Model.CurrentLiDar != null && !string.IsNullOrEmpty(Model.CurrentLiDar.IP))
                         {
-                            Process.Start("http://" + Model.CurrentLiDar.IP);
+                            Process.Start(new ProcessStartInfo("http://" + Model.CurrentLiDar.IP) {UseShellExecute = true});
                         }
 
                         return;

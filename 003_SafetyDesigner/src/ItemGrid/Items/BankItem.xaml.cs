@@ -107,8 +107,9 @@ namespace SafetyDesigner.ItemGrid.Items
 
 
         /// <summary>
-        /// The header label (Tag 0) raises this on MouseUp and the area labels (Tags 1–3) on
-        /// MouseDown. The model is told about the choice before the borders are redrawn.
+        /// The header label (Tag 0, the first area) raises this on MouseUp and the area labels
+        /// (Tags 0–2, the area index) on MouseDown. The model is told about the choice before the
+        /// borders are redrawn.
         /// </summary>
         protected void Area_OnMouseUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
         {
@@ -123,7 +124,7 @@ namespace SafetyDesigner.ItemGrid.Items
         #region Set
 
         /// <summary>
-        /// Only the labels in Sp (Tags 1–3) get a border. Index 0 therefore clears all borders.
+        /// Only the labels in Sp (Tags 0–2) get a border; an index outside them clears all borders.
         /// </summary>
         public void Set(int index)
         {

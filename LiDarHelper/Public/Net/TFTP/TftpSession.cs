@@ -50,7 +50,7 @@ namespace LiDarHelper.Public.Net.TFTP
         /// <summary>Writes data to the server as remoteFile.</summary>
         public void Put(byte[] data, string remoteFile, string host, Modes mode, int blockSize)
         {
-            Run(Wrq, remoteFile, host, blockSize, () =>
+            var ok = Run(Wrq, remoteFile, host, blockSize, () =>
             {
                 var size = WaitFor(0) == Oack ? blockSize : 512;
                 var sent = 0;
@@ -68,6 +68,7 @@ namespace LiDarHelper.Public.Net.TFTP
                 }
                 while (length == size);
             });
+            if (ok) TransferFinished?.Invoke();
         }
 
         /// <summary>Reads remoteFile from the server; data is null when the transfer fails.</summary>
@@ -96,9 +97,11 @@ namespace LiDarHelper.Public.Net.TFTP
                 }
             });
             data = ok ? received.ToArray() : null;
+            // Raised once data is set: FrmUpLoad closes on it and its owner then reads the data.
+            if (ok) TransferFinished?.Invoke();
         }
 
-        /// <summary>Sends the request, runs transfer and raises the closing event.</summary>
+        /// <summary>Sends the request and runs transfer; false after TransferFailed was raised.</summary>
         private bool Run(ushort op, string remoteFile, string host, int blockSize, Action transfer)
         {
             try
@@ -115,7 +118,6 @@ namespace LiDarHelper.Public.Net.TFTP
                 text.CopyTo(request, 2);
                 udp.Send(request, request.Length, peer);
                 transfer();
-                TransferFinished?.Invoke();
                 return true;
             }
             catch (TftpException ex)
