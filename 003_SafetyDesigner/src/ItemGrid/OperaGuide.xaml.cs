@@ -99,19 +99,20 @@ namespace SafetyDesigner.ItemGrid
                                     var buffer = File.ReadAllBytes(ofnDlg.FileName);
                                     // The concrete type returned picks the config page. VfdFlash
                                     // and VfFlash share VfConfigs. Any other result, including
-                                    // null, falls through to the error box.
+                                    // null, falls through to the error box. A file opens
+                                    // offline: the page takes its device from the file's model id.
                                     var secObj = FlashObj.CreateByBin(buffer);
                                     if (secObj is GsFlash)
                                     {
-                                        Model.OnStepPageChanged(new GsConfigs(secObj));
+                                        Model.OnStepPageChanged(new GsConfigs(secObj, false));
                                     }
                                     else if (secObj is VbFlash)
                                     {
-                                        Model.OnStepPageChanged(new VbConfigs(secObj));
+                                        Model.OnStepPageChanged(new VbConfigs(secObj, false));
                                     }
                                     else if (secObj is VfdFlash || secObj is VfFlash)
                                     {
-                                        Model.OnStepPageChanged(new VfConfigs(secObj));
+                                        Model.OnStepPageChanged(new VfConfigs(secObj, false));
                                     }
                                     else
                                         MessageBox.Show(Owner,
