@@ -190,10 +190,19 @@ namespace SafetyDesigner.BinObj.Base
 
         /// <summary>
         /// The finalizer calls the virtual Dispose, so overrides run during garbage collection.
+        /// They touch WPF objects off the UI thread, so a failure is logged rather than ending the
+        /// process.
         /// </summary>
         ~UserBaseConfig()
         {
-            Dispose();
+            try
+            {
+                Dispose();
+            }
+            catch (Exception ex)
+            {
+                ex.ToError("");
+            }
         }
     }
 }
