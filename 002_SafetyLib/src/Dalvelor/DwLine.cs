@@ -6,9 +6,10 @@ using ScottPlot;
 namespace SafetyLib.Dalvelor
 {
     /// <summary>
-    /// Straight line (DmLine): its points joined in order, not closed.
+    /// Straight line (DmLine): its points joined in order, not closed. Points are added by a
+    /// double-click and dragged as on a polygon.
     /// </summary>
-    public class DwLine : DwBase
+    public class DwLine : DwPoly
     {
         public DwLine(Plot plot, AreaObj area) : base(plot, area) { }
 

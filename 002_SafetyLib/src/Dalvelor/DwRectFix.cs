@@ -27,7 +27,9 @@ public class DwRectFix : DwBase
 
     /// <summary>
     /// Takes the edge points from the box of the area's points, then draws the area. An empty
-    /// rectangle is laid over the area's limits first, as InitPoint lays its corners.
+    /// rectangle is laid over the area's limits first, as InitPoint lays its corners. While a drag
+    /// lasts, the box is the one it proposes, outlined dashed, so the edge held stays under the
+    /// mouse; the release gives it to the area.
     /// </summary>
     public override void Draw()
     {
@@ -35,12 +37,28 @@ public class DwRectFix : DwBase
             Area.UpdateDiagInfo(new ADiag { fLeftX = Area.XMin, fRightX = Area.XMax, fTopZ = Area.YMax, fBottomZ = Area.YMin });
         var masks = Area.Mask.Masks;
         float l = masks.Min(p => p.X), r = masks.Max(p => p.X), b = masks.Min(p => p.Y), t = masks.Max(p => p.Y);
+        if (IsMouseDown) (l, r, b, t) = (PointMove[3].X, PointMove[1].X, PointMove[2].Y, PointMove[0].Y);
         list = new List<DwPoint> { new DwPoint((l + r) / 2, t, 0), new DwPoint(r, (t + b) / 2, 0), new DwPoint((l + r) / 2, b, 0), new DwPoint(l, (t + b) / 2, 0) };
         PointMove = list.ToArray();
         Mem.fTopX = Mem.fBottomX = (l + r) / 2;
         Mem.fRightZ = Mem.fLeftZ = (t + b) / 2;
         (Mem.fTopZ, Mem.fRightX, Mem.fBottomZ, Mem.fLeftX) = (t, r, b, l);
-        base.Draw();
+        if (!IsMouseDown)
+        {
+            base.Draw();
+            return;
+        }
+        var box = new[] { new PointF(l, b), new PointF(l, t), new PointF(r, t), new PointF(r, b) }.Select(p => GetPixel(p)).ToList();
+        UpdateGraphicToFit(box);
+        graphic.DrawPolygon(BorderPen, box.ToArray());
+    }
+
+    /// <summary>The release gives the area the edges the drag proposed; the plot then redraws it.</summary>
+    public override void OnMouseUp(object sender, MouseButtonEventArgs e)
+    {
+        if (IsMouseDown)
+            Area.UpdateDiagInfo(new ADiag { fLeftX = PointMove[3].X, fRightX = PointMove[1].X, fTopZ = PointMove[0].Y, fBottomZ = PointMove[2].Y });
+        base.OnMouseUp(sender, e);
     }
 
     public override void OnMouseMove(object sender, MouseEventArgs e)
@@ -105,6 +123,8 @@ public class DwRectFix : DwBase
                 if (e.LeftButton == MouseButtonState.Pressed)
                 {
                     PlotDiagNotFixed(true);
+                    // A proposal starts from the box as it stands, which DwRect may have moved.
+                    PointMove = list.ToArray();
 
                     System.Windows.Point mousePos = e.GetPosition(plotControl);
 
@@ -121,7 +141,6 @@ public class DwRectFix : DwBase
                             PointMove[2] = list[2];
 
                             SetXPoint(plotControl, mousePos, 3);
-                            SetXPoint(plotControl, mousePos, 1);
 
 
                             break;
@@ -132,7 +151,6 @@ public class DwRectFix : DwBase
                             PointMove[0] = list[0];
                             PointMove[2] = list[2];
 
-                            SetXPoint(plotControl, mousePos, 3);
                             SetXPoint(plotControl, mousePos, 1);
 
 
@@ -145,7 +163,6 @@ public class DwRectFix : DwBase
                             PointMove[3] = list[3];
 
                             SetZPoint(plotControl, mousePos, 0);
-                            SetZPoint(plotControl, mousePos, 2);
                             break;
 
                         case REgionPosition.Bottom:
@@ -155,7 +172,6 @@ public class DwRectFix : DwBase
                             PointMove[1] = list[1];
                             PointMove[3] = list[3];
 
-                            SetZPoint(plotControl, mousePos, 0);
                             SetZPoint(plotControl, mousePos, 2);
                             break;
                         case REgionPosition.LeftTop:

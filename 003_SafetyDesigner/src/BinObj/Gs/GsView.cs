@@ -45,8 +45,8 @@ namespace SafetyDesigner.BinObj.Gs
         protected override void Model_BankChanged(BankObj bank, int areaId)
         {
             if (bank == null) return;
-            // Skips the redraw when the same area of the already current bank is chosen again.
-            if (AreaId == areaId && bank.Equals(Public.Model.CurrentBank)) return;
+            // Skips the redraw when the area already on show is chosen again.
+            if (AreaId == areaId && CfView.Dalvelor?.Area == bank.Areas[areaId]) return;
             base.Model_BankChanged(bank, areaId);
             if (bank is GsBank GsBank)
             {

@@ -69,6 +69,15 @@ namespace SafetyDesigner.BinObj.Vb
             base.MenuItem_OnClick(sender, e);
         }
 
+        /// <summary>Save to LiDAR pulls the shown page's edits into FlashBin first, as the menu's Save does.</summary>
+        /// <param name="sender">trigger object</param>
+        /// <param name="e">trigger parameters</param>
+        protected override void Save_OnMouseUp(object sender, System.Windows.Input.MouseButtonEventArgs e)
+        {
+            if (ConfigContent.Child is IUpdate update) update.Update();
+            base.Save_OnMouseUp(sender, e);
+        }
+
         /// <summary>Switch Title</summary>
         /// <param name="sender">触发对象</param>
         /// <param name="e">触发参数</param>

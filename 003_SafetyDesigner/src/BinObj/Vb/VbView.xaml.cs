@@ -59,7 +59,7 @@ namespace SafetyDesigner.BinObj.Vb
             if (bank == null) return;
             // Reselecting the zone already shown does nothing, which avoids redrawing the same
             // data.
-            if (AreaId == areaId && bank.Equals(Model.CurrentBank)) return;
+            if (AreaId == areaId && CfView.Dalvelor?.Area == bank.Areas[areaId]) return;
             base.Model_BankChanged(bank, areaId);
             if (!(bank is VbBank tmp)) return;
             if (!(tmp.Areas[areaId] is VbArea obj)) return;
