@@ -1240,7 +1240,7 @@ namespace SafetyDesigner.I18n
         }
         
         /// <summary>
-        ///   Looks up a localized string similar to 启动/重置按钮:.
+        ///   Looks up a localized string similar to Wire_conn.
         /// </summary>
         internal static string Wire_conn {
             get {

@@ -193,6 +193,8 @@ namespace SafetyDesigner.ItemGrid
                     {
                         throw new Exception("Can't upload SafeAreaBank from LiDar".ToI18N());
                     }
+                    // A page opened from here holds no project file, so its Save asks where.
+                    Model.CurrentFilePath = "";
                     if (!isEdit)
                     {
                         Model.OnStepPageChanged(new LiDarShow(flashObj));

@@ -92,9 +92,6 @@ namespace SafetyDesigner.ItemGrid
                             {
                                 if (ofnDlg.FileName != "")
                                 {
-                                    // This is set before the file is read, so it keeps this path
-                                    // even if the read or parse below throws.
-                                    Model.CurrentFilePath = ofnDlg.FileName;
                                     //Bin文件转为Security Object
                                     var buffer = File.ReadAllBytes(ofnDlg.FileName);
                                     // The concrete type returned picks the config page. VfdFlash
@@ -102,6 +99,9 @@ namespace SafetyDesigner.ItemGrid
                                     // null, falls through to the error box. A file opens
                                     // offline: the page takes its device from the file's model id.
                                     var secObj = FlashObj.CreateByBin(buffer);
+                                    // The path is kept only for a file that a page opens.
+                                    if (secObj is GsFlash || secObj is VbFlash || secObj is VfFlash)
+                                        Model.CurrentFilePath = ofnDlg.FileName;
                                     if (secObj is GsFlash)
                                     {
                                         Model.OnStepPageChanged(new GsConfigs(secObj, false));
