@@ -44,26 +44,24 @@ namespace LiDarHelper.Public
         /// <summary>Sends command to the scanner at ip; its answer, or "" when none comes.</summary>
         public static string SendCrptyStr(string command, string ip)
         {
-            return Send(command, new IPEndPoint(IPAddress.Parse(ip), Port), out _);
+            return Send(command, new IPEndPoint(IPAddress.Parse(ip), Port));
         }
 
         /// <summary>The serial number the scanner at ep reports, or null when nothing answers.</summary>
         public static QueryNet QueryNet(IPEndPoint ep)
         {
-            var sn = Field(Send(Uuid, ep, out _), "SerialNo");
+            var sn = Field(Send(Uuid, ep), "SerialNo");
             return sn == null ? null : new QueryNet { SerialNo = sn };
         }
 
-        /// <summary>Sends command to ep; bind is the local address the datagram leaves from.</summary>
-        internal static string Send(string command, IPEndPoint ep, out string bind)
+        /// <summary>Sends command to ep; its answer, or "" when none comes.</summary>
+        internal static string Send(string command, IPEndPoint ep)
         {
-            bind = null;
             using var udp = new UdpClient(ep.AddressFamily);
             try
             {
                 udp.Client.ReceiveTimeout = Timeout;
                 udp.Connect(ep);
-                bind = ((IPEndPoint)udp.Client.LocalEndPoint).Address.ToString();
                 var data = Encoding.UTF8.GetBytes(command);
                 udp.Send(data, data.Length);
                 var from = new IPEndPoint(IPAddress.Any, 0);

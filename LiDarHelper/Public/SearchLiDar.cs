@@ -1,14 +1,16 @@
 using System;
 using System.Net;
+using System.Net.Sockets;
+using System.Text;
 using System.Threading;
 using LiDarHelper.Public.Function;
 
 namespace LiDarHelper.Public
 {
     /// <summary>
-    /// Finds the scanner at the address of the ini key SearchIP (never a broadcast): sends it
-    /// <see cref="LiDarCmd.Uuid"/> and raises <see cref="NewLiDar"/> off the UI thread once when it
-    /// answers.
+    /// Finds scanners: sends <see cref="LiDarCmd.Uuid"/> to the address of the ini key SearchIP (a
+    /// scanner's address, or on a real network its broadcast address) and raises
+    /// <see cref="NewLiDar"/> off the UI thread for every answer within <see cref="LiDarCmd.Timeout"/>.
     /// </summary>
     public class SearchLiDar : IDisposable
     {
@@ -26,17 +28,34 @@ namespace LiDarHelper.Public
             {
                 try
                 {
-                    var reply = LiDarCmd.Send(LiDarCmd.Uuid, new IPEndPoint(IPAddress.Parse(ip), LiDarCmd.Port), out var bind);
-                    if (reply == "" || id != run) return;
-                    NewLiDar?.Invoke(this, new NetInfo(LiDarCmd.Field(reply, "Model"), LiDarCmd.Field(reply, "ModelID").ToInt(0))
+                    using var udp = new UdpClient(AddressFamily.InterNetwork) { EnableBroadcast = true };
+                    var data = Encoding.UTF8.GetBytes(LiDarCmd.Uuid);
+                    udp.Send(data, data.Length, new IPEndPoint(IPAddress.Parse(ip), LiDarCmd.Port));
+                    var end = Environment.TickCount64 + LiDarCmd.Timeout;
+                    for (long left; (left = end - Environment.TickCount64) > 0 && id == run;)
                     {
-                        IP = ip,
-                        Bind = bind,
-                        Host = LiDarCmd.Field(reply, "Host"),
-                        SerialNo = LiDarCmd.Field(reply, "SerialNo"),
-                        PartNo = LiDarCmd.Field(reply, "PartNo"),
-                        SoftVer = LiDarCmd.Field(reply, "SoftVer")
-                    });
+                        udp.Client.ReceiveTimeout = (int)left;
+                        var from = new IPEndPoint(IPAddress.Any, 0);
+                        var reply = Encoding.UTF8.GetString(udp.Receive(ref from));
+                        // Bind is the local address that reaches the scanner; connecting a UDP
+                        // socket sends nothing.
+                        using var route = new UdpClient(AddressFamily.InterNetwork);
+                        route.Connect(from);
+                        if (id != run) return;
+                        NewLiDar?.Invoke(this, new NetInfo(LiDarCmd.Field(reply, "Model"), LiDarCmd.Field(reply, "ModelID").ToInt(0))
+                        {
+                            IP = from.Address.ToString(),
+                            Bind = ((IPEndPoint)route.Client.LocalEndPoint).Address.ToString(),
+                            Host = LiDarCmd.Field(reply, "Host"),
+                            SerialNo = LiDarCmd.Field(reply, "SerialNo"),
+                            PartNo = LiDarCmd.Field(reply, "PartNo"),
+                            SoftVer = LiDarCmd.Field(reply, "SoftVer")
+                        });
+                    }
+                }
+                catch (SocketException)
+                {
+                    // The wait is over, or the port is closed.
                 }
                 catch (Exception ex)
                 {
