@@ -17,8 +17,7 @@ namespace LiDarHelper.Public.Net.TFTP
     /// events on the calling thread. A failure raises TransferFailed with the code and message of
     /// the server's error packet, or with code 0 when the server stays silent for
     /// <see cref="Timeout"/> seconds or the session is disposed meanwhile.
-    /// A block size other than 512 is asked for with the blksize option (RFC 2348); a server that
-    /// does not acknowledge it with an OACK sends 512-byte blocks.
+    /// Blocks are 512 bytes; the callers' blockSize is not negotiated.
     /// </summary>
     public sealed class TftpSession : IDisposable
     {
@@ -27,7 +26,9 @@ namespace LiDarHelper.Public.Net.TFTP
             Octet
         }
 
-        private const ushort Rrq = 1, Wrq = 2, DataOp = 3, Ack = 4, Error = 5, Oack = 6;
+        private const ushort Rrq = 1, Wrq = 2, DataOp = 3, Ack = 4, Error = 5;
+
+        private const int BlockSize = 512;
 
         private UdpClient udp;
         private volatile bool disposed;
@@ -50,15 +51,15 @@ namespace LiDarHelper.Public.Net.TFTP
         /// <summary>Writes data to the server as remoteFile.</summary>
         public void Put(byte[] data, string remoteFile, string host, Modes mode, int blockSize)
         {
-            var ok = Run(Wrq, remoteFile, host, blockSize, () =>
+            var ok = Run(Wrq, remoteFile, host, () =>
             {
-                var size = WaitFor(0) == Oack ? blockSize : 512;
+                WaitFor(0);
                 var sent = 0;
                 ushort block = 0;
                 int length;
                 do
                 {
-                    length = Math.Min(size, data.Length - sent);
+                    length = Math.Min(BlockSize, data.Length - sent);
                     var packet = Packet(DataOp, ++block, length);
                     Array.Copy(data, sent, packet, 4, length);
                     udp.Send(packet, packet.Length, peer);
@@ -66,7 +67,7 @@ namespace LiDarHelper.Public.Net.TFTP
                     sent += length;
                     Transferring?.Invoke(sent, data.Length);
                 }
-                while (length == size);
+                while (length == BlockSize);
             });
             if (ok) TransferFinished?.Invoke();
         }
@@ -75,24 +76,17 @@ namespace LiDarHelper.Public.Net.TFTP
         public void Get(out byte[] data, string remoteFile, string host, Modes mode, int blockSize)
         {
             var received = new MemoryStream();
-            var ok = Run(Rrq, remoteFile, host, blockSize, () =>
+            var ok = Run(Rrq, remoteFile, host, () =>
             {
-                var size = 512;
                 ushort block = 1;
                 while (true)
                 {
                     var packet = Receive();
-                    if (Op(packet) == Oack && block == 1)
-                    {
-                        size = blockSize;
-                        udp.Send(Packet(Ack, 0, 0), 4, peer);
-                        continue;
-                    }
                     if (Op(packet) != DataOp || Number(packet) != block) continue;
                     received.Write(packet, 4, packet.Length - 4);
                     udp.Send(Packet(Ack, block, 0), 4, peer);
                     Transferring?.Invoke(received.Length, 0);
-                    if (packet.Length - 4 < size) return;
+                    if (packet.Length - 4 < BlockSize) return;
                     block++;
                 }
             });
@@ -102,7 +96,7 @@ namespace LiDarHelper.Public.Net.TFTP
         }
 
         /// <summary>Sends the request and runs transfer; false after TransferFailed was raised.</summary>
-        private bool Run(ushort op, string remoteFile, string host, int blockSize, Action transfer)
+        private bool Run(ushort op, string remoteFile, string host, Action transfer)
         {
             try
             {
@@ -112,7 +106,7 @@ namespace LiDarHelper.Public.Net.TFTP
                 if (disposed) udp.Dispose();
                 peer = new IPEndPoint(IPAddress.Parse(host), Port);
                 peerFixed = false;
-                var text = Encoding.UTF8.GetBytes(remoteFile + "\0octet\0" + (blockSize != 512 ? "blksize\0" + blockSize + "\0" : ""));
+                var text = Encoding.UTF8.GetBytes(remoteFile + "\0octet\0");
                 var request = new byte[2 + text.Length];
                 request[1] = (byte)op;
                 text.CopyTo(request, 2);
@@ -131,14 +125,12 @@ namespace LiDarHelper.Public.Net.TFTP
             return false;
         }
 
-        /// <summary>Receives until the ACK of block, or an OACK in place of ACK 0; returns its opcode.</summary>
-        private ushort WaitFor(ushort block)
+        /// <summary>Receives until the ACK of block.</summary>
+        private void WaitFor(ushort block)
         {
-            while (true)
-            {
-                var packet = Receive();
-                if (Op(packet) == Ack && Number(packet) == block || block == 0 && Op(packet) == Oack) return Op(packet);
-            }
+            byte[] packet;
+            do packet = Receive();
+            while (Op(packet) != Ack || Number(packet) != block);
         }
 
         /// <summary>The next packet of the peer; an error packet throws.</summary>
