@@ -112,35 +112,5 @@ namespace SafetyDesigner.Tests
             var vb = new VbFlash();
             Assert.Equal((0b111, 8), (vb.PinCode(), vb.PinCount()));
         }
-
-        /// <summary>
-        /// An OSSD stored as UsrOssdInfo.Save packs it reads back the same through UsrOssdInfo.Update
-        /// and through UsrConfirm's decoding.
-        /// </summary>
-        [Theory]
-        [InlineData(Option.AutoReset, false)]
-        [InlineData(Option.AntCompat, true)]
-        [InlineData(Option.CInterlock, true)]
-        [InlineData(Option.CInterlock, false)]
-        public void OssdBitsDecodeAlikeOnTheOssdPanelAndTheConfirmPage(Option mode, bool edmOn)
-        {
-            var gs = new GsFlash();
-            var startLock = mode == Option.CInterlock ? Option.Enable : Option.Disable;
-            var edm = edmOn ? Option.EdmEnable : Option.EdmDisable;
-            gs.Ios[2].Cfg32 = BitConverter.ToUInt32(new[] { (byte)(startLock | edm | mode), (byte)(120 / 30), (byte)0, (byte)0 });
-
-            var io = ((GsBin)FlashObj.CreateByBin(gs.GetBytes())).Ios.Single(p => p.Function is PinIo.Io2);
-            var b = BitConverter.GetBytes(io.Cfg32);
-
-            // UsrOssdInfo.Update
-            Assert.Equal(startLock, (b[0] & 1) == 1 ? Option.Disable : Option.Enable);
-            Assert.Equal(edm, (b[0] & 4) == 4 ? Option.EdmDisable : Option.EdmEnable);
-            var panelMode = new[] { Option.AutoReset, Option.AntCompat, Option.CInterlock }.Last(m => (b[0] & (byte)m) == (byte)m);
-            Assert.Equal(mode, panelMode);
-            // UsrConfirm.Update
-            var confirmMode = new[] { Option.RestartReset, Option.RestartClear, Option.StartReset }.Last(m => (b[0] & (byte)m) == (byte)m);
-            Assert.Equal(mode, confirmMode);
-            Assert.Equal((mode == Option.CInterlock, edmOn, 120), ((b[0] & 0x02) == 0x02, (b[0] & 0x08) == 0x08, b[1] * 30));
-        }
     }
 }

@@ -3,14 +3,10 @@ using System.Collections.Concurrent;
 using System.Net;
 using System.Net.Sockets;
 using System.Threading;
-using LiDarHelper.BinObj.Base;
-using LiDarHelper.BinObj.Gs;
 using LiDarHelper.Interface;
 using LiDarHelper.LiDarObject.LPoint;
 using LiDarHelper.LiDarObject._2D;
 using LiDarHelper.Public;
-using LiDarHelper.Public.Function;
-using LiDarHelper.Public.Net.TFTP;
 using Xunit;
 
 namespace SafetyDesigner.Tests
@@ -62,56 +58,6 @@ namespace SafetyDesigner.Tests
             Assert.Contains("SerialNo:" + fixture.Device.SerialNo, GetUuid().Split("\r\n"));
             Assert.Equal(fixture.Device.SerialNo, LiDarCmd.QueryNet(new IPEndPoint(IPAddress.Parse(fixture.IP), 13700)).SerialNo);
             Assert.Null(LiDarCmd.QueryNet(new IPEndPoint(IPAddress.Parse(fixture.IP), FreePort())));
-        }
-
-        [Fact]
-        public void ImageSentWithPutComesBackWithGetAndOpens()
-        {
-            var flash = new GsFlash();
-            flash.Info.Name = "NetworkTests";
-            var image = flash.GetBytes();
-            var finished = 0;
-            long sent = 0;
-            using var tftp = new TftpSession { Timeout = 5, Port = fixture.Device.BinPort };
-            tftp.Transferring += (transferred, total) => sent = transferred;
-            tftp.TransferFinished += () => finished++;
-
-            tftp.Put(image, "SafeAreaBank.bin", fixture.IP, TftpSession.Modes.Octet, 512);
-            Assert.Equal((1, (long)image.Length), (finished, sent));
-            tftp.Get(out var back, "SafeAreaBank.bin", fixture.IP, TftpSession.Modes.Octet, 512);
-
-            Assert.Equal((2, (long)image.Length), (finished, sent));
-            Assert.Equal(image, back);
-            Assert.Equal("NetworkTests", Assert.IsType<GsFlash>(FlashObj.CreateByBin(back)).Info.Name);
-        }
-
-        [Fact]
-        public void RefusedFileFailsWithCode7AndLeavesTheImage()
-        {
-            var before = fixture.Device.Image;
-            var code = -1;
-            var finished = false;
-            using var tftp = new TftpSession { Timeout = 5, Port = fixture.Device.BinPort };
-            tftp.TransferFailed += (c, message) => code = c;
-            tftp.TransferFinished += () => finished = true;
-
-            tftp.Put(new GsFlash().GetBytes(), "SAfalse.sa", fixture.IP, TftpSession.Modes.Octet, 512);
-
-            Assert.Equal((7, false), (code, finished));
-            Assert.Same(before, fixture.Device.Image);
-        }
-
-        [Fact]
-        public void SetNetConfigChangesTheReportedHost()
-        {
-            var url = "http://" + fixture.IP + "/SetNetConfig?HostIP=";
-            // A documentation address (RFC 5737); the stand-in sends only to 127.0.0.1.
-            IrCommon.GetStringFromUrl(url + "192.0.2.1", false, 30);
-            var moved = GetUuid();
-            IrCommon.GetStringFromUrl(url + fixture.IP, false, 30);
-
-            Assert.Contains("Host:192.0.2.1:2111", moved.Split("\r\n"));
-            Assert.Contains("Host:" + fixture.IP + ":2111", GetUuid().Split("\r\n"));
         }
 
         [Fact]

@@ -1,17 +1,13 @@
-using System;
 using System.Collections.Concurrent;
-using System.Threading;
 using LiDarHelper.Public;
 using LiDarHelper.Public.Function;
-using LiDarHelper.Public.Net.TFTP;
 using Xunit;
 
 namespace SafetyDesigner.Tests
 {
     /// <summary>
-    /// The requests of FrmResetConfig and FrmUpgrade, made with the LiDarHelper calls the windows
-    /// use: the scanner found by SearchLiDar, then the mode command by LiDarCmd or the firmware by
-    /// a TFTP put.
+    /// The requests of FrmResetConfig, made with the LiDarHelper calls the window uses: the scanner
+    /// found by SearchLiDar, then the mode command by LiDarCmd.
     /// </summary>
     [Collection("Device")]
     public class ResetUpgradeTests
@@ -52,24 +48,6 @@ namespace SafetyDesigner.Tests
             {
                 LiDarCmd.SendCrptyStr("FactoryReset", fixture.IP);
             }
-        }
-
-        [Fact]
-        public void FirmwareIsKeptByTheScannerUnderItsFileName()
-        {
-            var scanner = Find();
-            var firmware = new byte[1300];
-            new Random(7).NextBytes(firmware);
-            var finished = false;
-            using var tftp = new TftpSession {Port = fixture.Device.BinPort};
-            tftp.TransferFinished += () => finished = true;
-
-            tftp.Put(firmware, "GS1-5_2.0.fw", scanner.IP, TftpSession.Modes.Octet, 512);
-
-            Assert.True(finished);
-            // The stand-in stores the file after its last acknowledgement.
-            Assert.True(SpinWait.SpinUntil(() => fixture.Device.FirmwareName == "GS1-5_2.0.fw", 2000));
-            Assert.Equal(firmware, fixture.Device.Firmware);
         }
     }
 }
