@@ -81,23 +81,27 @@ namespace PointCloudView
                 labModel.Content = model == 1 ? "Line" : "Point";
                 // The thread starts on Loaded rather than in the constructor, so frames are only
                 // drawn once the control is in the visual tree. It is a background thread, so it
-                // does not keep the process alive.
+                // does not keep the process alive; a reload keeps the thread already running.
+                if (thread?.IsAlive == true) return;
                 thread = new Thread(ViewRefresh) { IsBackground = true };
                 thread.Start();
             };
         }
 
         /// <summary>
-        /// Called from the data source; the queue has no lock and is read by the refresh thread, so
-        /// it is shared between the two threads without synchronisation.
+        /// Called from the data source; the queue is shared with the refresh thread under the Obj
+        /// lock.
         /// </summary>
         public virtual void AddQueue(CloudFrame data)
         {
-            queue.Enqueue(data);
-            // Only the two newest frames are kept; older ones are dropped so the refresh loop
-            // always draws recent data and the queue never grows.
-            if (queue.Count > 2)
-                queue.Dequeue();
+            lock (Obj)
+            {
+                queue.Enqueue(data);
+                // Only the two newest frames are kept; older ones are dropped so the refresh loop
+                // always draws recent data and the queue never grows.
+                if (queue.Count > 2)
+                    queue.Dequeue();
+            }
         }
 
         public void ShowMode(bool isShow)
@@ -180,9 +184,12 @@ namespace PointCloudView
                     {
                         // The loop polls every 100 ms and draws at most one frame per pass, so at
                         // most ten frames are drawn per second.
-                        if (queue.Count > 0)
+                        CloudFrame cf = null;
+                        lock (Obj)
+                            if (queue.Count > 0)
+                                cf = queue.Dequeue();
+                        if (cf != null)
                         {
-                            var cf = queue.Dequeue();
                             // Cf and PointCount are public so other code can read the frame and
                             // count that were last shown.
                             Interlocked.Exchange(ref Cf, cf);
@@ -211,11 +218,14 @@ namespace PointCloudView
                                         x[i] = y[i] = double.NaN;
                                 }
 
-                                // Data is swapped on the worker thread, but rendering must go
-                                // through the Dispatcher because WpfPlot1 belongs to the UI
-                                // thread.
-                                wpl?.Update(x, y);
-                                Dispatcher.Invoke(() => WpfPlot1.Render(false));
+                                // The arrays are built on the worker thread; the plot's data is
+                                // swapped and rendered through the Dispatcher, because WpfPlot1
+                                // belongs to the UI thread and may be rendering.
+                                Dispatcher.Invoke(() =>
+                                {
+                                    wpl?.Update(x, y);
+                                    WpfPlot1.Render(false);
+                                });
                             }
                         }
                     }
