@@ -126,8 +126,8 @@ namespace SafetyLib.Dalvelor
 
         protected DwPoint GetPoint(int index)
         {
-            // When Point is null the comparison is false and the indexer is reached.
-            return Area.Point?.Count <= index ? null : Area.Point[index];
+            // No point list, or an index past it, gives null.
+            return Area.Point == null || Area.Point.Count <= index ? null : Area.Point[index];
         }
         protected virtual bool ChangePoint(float x, float y, int index)
         {

@@ -52,7 +52,8 @@ namespace SafetyLib.Dalvelor
                 // The name sits at the second pixel point, so the outline needs at least two
                 // corners.
                 using (SolidBrush brush = new SolidBrush(Area.Color.PointColors.Text))
-                    graphic.DrawString(Area.Name, new Font("Arial", 9), brush, new PointF(pointsF[1].X, pointsF[1].Y));
+                using (Font font = new Font("Arial", 9))
+                    graphic.DrawString(Area.Name, font, brush, new PointF(pointsF[1].X, pointsF[1].Y));
             }
         }
 

@@ -1,5 +1,6 @@
 using System;
 using System.Drawing;
+using System.Linq;
 using System.Windows;
 using System.Windows.Input;
 using LiDarHelper.BinObj.Base;
@@ -78,7 +79,8 @@ public class DwRect : DwRectFix
                 m.fBottomX = list[2].X;
                 m.fBottomZ = list[2].Y;
 
-                //ppmDataList
+                //ppmDataList: m is Mem itself, so its points are kept aside before the list is emptied
+                var ppmData = m.ppmDataList.ToList();
                 int nValue = Mem.ppmDataList.Count;
 
                 //지우고
@@ -88,7 +90,7 @@ public class DwRect : DwRectFix
                 }
 
                 //새로운 데이터를 추가해준다.
-                Mem.ppmDataList = m.ppmDataList;
+                Mem.ppmDataList = ppmData;
 
 
                 if (mFbDiagFixFunc != null)

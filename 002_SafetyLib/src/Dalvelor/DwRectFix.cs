@@ -220,8 +220,9 @@ public class DwRectFix : DwBase
 
     private bool InRect(DwPoint pt, WpfPlot plot)
     {
-        Coordinates coord = plot.Plot.GetCoordinates((float)pt.X, (float)pt.Y);
-        bool result = (0 <= coord.X && coord.X <= plot.Plot.RenderManager.LastRender.DataRect.Size.Width) && (0 <= coord.Y && coord.Y <= plot.Plot.RenderManager.LastRender.DataRect.Size.Height);
+        Pixel pixel = plot.Plot.GetPixel(pt.X, pt.Y);
+        PixelRect rect = plot.Plot.RenderManager.LastRender.DataRect;
+        bool result = (rect.Left <= pixel.X && pixel.X <= rect.Right) && (rect.Top <= pixel.Y && pixel.Y <= rect.Bottom);
         return result;
     }
 

@@ -208,6 +208,8 @@ public partial class DwSector : DwBase
                         aeSector_StateMask.BrightVectors = MaskPointsMouse.ToList();
                     }
 
+                    break;
+                case AREA_TYPE.FIELD:
                     if (aeSector_FieldMask != null)
                     {
                         PlotDiagNotFixed(false);
