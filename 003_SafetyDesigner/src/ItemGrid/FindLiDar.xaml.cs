@@ -57,15 +57,14 @@ namespace SafetyDesigner.ItemGrid
         {
             search.NewLiDar += (s, info) =>
             {
+                if (string.IsNullOrEmpty(info.SerialNo) && !string.IsNullOrEmpty(info.IP))
+                {
+                    // Devices that report no serial but do have an IP are asked for it directly,
+                    // on the search's thread, so the window does not wait for the answer.
+                    info.SerialNo = GetSn(info.IP);
+                }
                 Dispatcher.Invoke(new Action(() =>
                 {
-
-                    if (string.IsNullOrEmpty(info.SerialNo) && !string.IsNullOrEmpty(info.IP))
-                    {
-                        // Devices that report no serial but do have an IP are asked for it
-                        // directly.
-                        info.SerialNo = GetSn(info.IP);
-                    }
                     var bin = Model.SupportList.Find(child => child.ModelID == info.ModelID);
                     if (bin != null)
                     {
@@ -122,9 +121,9 @@ namespace SafetyDesigner.ItemGrid
                     var typ = Model.CurrentLiDar.ModelID;
                     IrLogExpand.ToDebug(string.Format("BtnNext_OnClick ModelId:0x{0:X4}", typ), "");
 
-                    // Host is checked with Contains, not equality, against the local address the
+                    // The address part of Host ("ip:port") is compared with the local address the
                     // device was found on; a mismatch means point data will not reach this PC.
-                    if (!string.IsNullOrEmpty(Model.CurrentLiDar.Host) && !string.IsNullOrEmpty(Model.CurrentLiDar.Bind) && !Model.CurrentLiDar.Host.Contains(Model.CurrentLiDar.Bind))
+                    if (!string.IsNullOrEmpty(Model.CurrentLiDar.Host) && !string.IsNullOrEmpty(Model.CurrentLiDar.Bind) && Model.CurrentLiDar.Host.Split(':')[0] != Model.CurrentLiDar.Bind)
                     {
                         var warn = new StringBuilder();
                         warn.AppendLine("The sensor's host configuration <" + Model.CurrentLiDar.Host + ">, doesn't match the local IP <" + Model.CurrentLiDar.Bind + ">, you can not receive the point data.");

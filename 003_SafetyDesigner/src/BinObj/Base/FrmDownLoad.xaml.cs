@@ -31,9 +31,9 @@ namespace SafetyDesigner.BinObj.Base
                 thread = new Thread(() =>
                 {
                     IrLogExpand.ToDebug(string.Format("Download {0}[size:{1}] to liDar[{2}]", fileName, data.Length, ip));
+                    var flag = true;
                     try
                     {
-                        var flag = true;
                         var clearTime = IrCommon.ReadInt("ClearTime", 40);
                         // The wait is at least 2 seconds; a smaller configured ClearTime is raised
                         // to 2.
@@ -104,7 +104,10 @@ namespace SafetyDesigner.BinObj.Base
                     }
                     catch (Exception ex)
                     {
+                        // A failed send stops the pre-fill and shows its reason, as a refusal does.
+                        flag = false;
                         IrLogExpand.ToError(ex, "FrmDownLoad:");
+                        this.Dispatcher.Invoke(() => tip.Text = ex.Message);
                     }
                 });
                 thread.Start();

@@ -70,6 +70,7 @@ namespace SafetyDesigner.BinObj.Base
                 catch (Exception ex)
                 {
                     IrLogExpand.ToDebug(ex.Message, "FrmUpLoad:");
+                    Dispatcher.Invoke(() => tip.Text = ex.Message);
                 }
                 finally
                 {

@@ -236,6 +236,9 @@ public abstract class UserBaseView : UsrControl, IUpdate
                 //清空区域
                 foreach (var area in currentBank.Areas)
                     area.Mask = new DmBase();
+                // The bank on show is drawn again, so a cleared one no longer shows its old masks.
+                CfView.LoadDraw(Model.CurrentBank.Areas[AreaId]);
+                CfView.LoadDraw(Model.CurrentBank, AreaId);
                 CfView.Update();
                 CfView.OnChanged();
                 break;
@@ -288,6 +291,7 @@ public abstract class UserBaseView : UsrControl, IUpdate
             OleLiDar?.Dispose();
             Model.BankChanged -= Model_BankChanged;
             Model.BankBuild -= Model_BankBuild;
+            GC.SuppressFinalize(this);
         }
         catch (Exception e)
         {
@@ -296,8 +300,8 @@ public abstract class UserBaseView : UsrControl, IUpdate
     }
 
     /// <summary>
-    /// The finalizer repeats Dispose, which touches WPF objects off the UI thread; the catch logs
-    /// any failure.
+    /// The finalizer runs Dispose only for a view that was never disposed; it touches WPF objects
+    /// off the UI thread, and the catch logs any failure.
     /// </summary>
     ~UserBaseView()
     {

@@ -75,14 +75,6 @@ namespace SafetyDesigner.BinObj.Gs
                     // Labels at full opacity are the active tab. Clicking the active tab again
                     // does nothing.
                     if (label.Opacity > 0.6) return;
-                    foreach (var item in menuTitle.Children.OfType<Label>())
-                    {
-                        // Only the clicked label is highlighted. The XAML starts with the "1" tag
-                        // at opacity 1 and size 16, so a different tag can only be shown by
-                        // changing both there.
-                        item.Opacity = item.Equals(label) ? 1.0f : 0.5f;
-                        item.FontSize = item.Equals(label) ? 16 : 14;
-                    }
                     UIElement usercontrol = null;
                     switch (label.Tag.ToString())
                     {
@@ -101,7 +93,7 @@ namespace SafetyDesigner.BinObj.Gs
                                 LiDarBase lidarObj = Public.Model.LiDarFactory.Create(Public.Model.CurrentLiDar.ModelID);
 
                                 // When the factory returns null, usercontrol stays null, so the
-                                // current page is kept.
+                                // current page and its highlighted label are kept.
                                 if (lidarObj != null)
                                 {
                                     usercontrol = new GsView(lidarObj, FlashBin);
@@ -143,6 +135,14 @@ namespace SafetyDesigner.BinObj.Gs
 
                     if (usercontrol != null)
                     {
+                        foreach (var item in menuTitle.Children.OfType<Label>())
+                        {
+                            // Only the label of the page shown is highlighted. The XAML starts with
+                            // the "1" tag at opacity 1 and size 16, so a different tag can only be
+                            // shown by changing both there.
+                            item.Opacity = item.Equals(label) ? 1.0f : 0.5f;
+                            item.FontSize = item.Equals(label) ? 16 : 14;
+                        }
                         // The old page is updated before it is disposed, so its edits are written
                         // back to the flash data that the new page will read.
                         if (ConfigContent.Child is IUpdate update)

@@ -88,15 +88,11 @@ namespace SafetyDesigner.BinObj.Vb
                 if (!(sender is Label item)) return;
                 // Labels at full opacity are the active tab; clicking it again rebuilds nothing.
                 if (item.Opacity > 0.6) return;
-                foreach (var label in menuTitle.Children.OfType<Label>())
-                {
-                    // Opacity is both the highlight and the active-tab test above, so 1 and 0.5
-                    // must stay on opposite sides of 0.6.
-                    label.Opacity = label.Equals(item) ? 1 : 0.5;
-                    label.FontSize = label.Equals(item) ? 16 : 14;
-                }
 
                 System.Windows.UIElement view = null;
+                // Save belongs to the connected monitoring view only; tab 3 shows it again.
+                save.Visibility = Visibility.Hidden;
+                save.IsEnabled = false;
                 switch (item.Tag.ToString())
                 {
                     case "1":
@@ -118,8 +114,7 @@ namespace SafetyDesigner.BinObj.Vb
                                 var tmp = new VbView(liDar, FlashBin);
                                 tmp.ConnLiDar();
                                 view = tmp;
-                                // Save is shown only while a connected monitoring view is up;
-                                // leaving the tab does not hide it again.
+                                // Save is shown only while a connected monitoring view is up.
                                 save.Visibility = Visibility.Visible;
                                 save.IsEnabled = true;
                             }
@@ -127,8 +122,7 @@ namespace SafetyDesigner.BinObj.Vb
                             {
                                 IrLogExpand.ToError(string.Format("Can't Created LiDAR,Model ID :[{0}] Error", SafetyDesigner.Public.Model.CurrentLiDar.ModelID));
                                 // If the factory returns null, view stays null and the current tab
-                                // content is kept, although the labels already show monitoring as
-                                // active.
+                                // content and its highlighted label are kept.
                                 MessageBox.Show("Can't Created LiDAR", $"Error id:{SafetyDesigner.Public.Model.CurrentLiDar.ModelID}",MessageBoxButton.OK);
                             }
                         }
@@ -138,6 +132,13 @@ namespace SafetyDesigner.BinObj.Vb
 
                 if (view != null)
                 {
+                    foreach (var label in menuTitle.Children.OfType<Label>())
+                    {
+                        // Opacity is both the highlight and the active-tab test above, so 1 and 0.5
+                        // must stay on opposite sides of 0.6.
+                        label.Opacity = label.Equals(item) ? 1 : 0.5;
+                        label.FontSize = label.Equals(item) ? 16 : 14;
+                    }
                     // Edits in the outgoing view are written back into FlashBin before it is
                     // disposed, so the next view reads them.
                     if (ConfigContent.Child is IUpdate tmp)

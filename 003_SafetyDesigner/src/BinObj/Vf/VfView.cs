@@ -36,9 +36,10 @@ namespace SafetyDesigner.BinObj.Vf
         {
             // Cleared before base loading, which shows and loads the scan view.
             CfView.AddPolygon = false;
-            // Subscribed on every load; there is no matching unsubscribe here.
+            // Subscribed on every load; the handler is taken off first, so a reload adds it once.
             if (OleLiDar is ISafeLiDar lidar)
             {
+                lidar.SafeZoneReceive -= SafeLiDar_SafeZoneReceive;
                 lidar.SafeZoneReceive += SafeLiDar_SafeZoneReceive;
             }
             base.OnLoaded(view, ex);

@@ -46,7 +46,7 @@ namespace SafetyDesigner.ItemGrid.Items
                         // page is rendered, at 300 DPI on both axes.
                         using (pdfDoc = PdfDocument.Load(file))
                         {
-                            var image = pdfDoc.Render(0, 300, 300, PdfRenderFlags.Transparent);
+                            using var image = pdfDoc.Render(0, 300, 300, PdfRenderFlags.Transparent);
                             var bitmap = image.BitmapToBitmapImage(ImageFormat.Bmp);
                             return bitmap;
                         }
