@@ -77,8 +77,7 @@ namespace PointCloudView
 
             Loaded += (e, p) =>
             {
-                var model = IrCommon.ReadInt("Plot");
-                labModel.Content = model == 1 ? "Line" : "Point";
+                labMode.Content = IrCommon.ReadInt("Plot") == 1 ? "Line" : "Point";
                 // The thread starts on Loaded rather than in the constructor, so frames are only
                 // drawn once the control is in the visual tree. It is a background thread, so it
                 // does not keep the process alive; a reload keeps the thread already running.
@@ -105,15 +104,14 @@ namespace PointCloudView
         }
 
         public void ShowMode(bool isShow)
-            => labModel.Visibility = isShow ? Visibility.Visible : Visibility.Hidden;
+            => labMode.Visibility = isShow ? Visibility.Visible : Visibility.Hidden;
 
         public void PlotInit()
         {
-            var model = IrCommon.ReadInt("Plot");
-            PlotInit(model);
+            PlotInit(IrCommon.ReadInt("Plot"));
         }
 
-        public void PlotInit(int model)
+        public void PlotInit(int mode)
         {
             WpfPlot1.Plot.Style
             (System.Drawing.Color.Transparent/*坐标轴外面*/, System.Drawing.Color.Transparent /*坐标轴里面*/,
@@ -137,7 +135,7 @@ namespace PointCloudView
 
             // 0 draws points, and any other value draws lines; this stored setting is shared with
             // ChangeMode_OnClick.
-            if (model == 0)
+            if (mode == 0)
                 wpl = WpfPlot1.Plot.AddScatterPoints(new[] { double.NaN }, new[] { double.NaN }, System.Drawing.Color.Blue, 2,
                     MarkerShape.filledCircle);
             else
@@ -145,7 +143,7 @@ namespace PointCloudView
                     LineStyle.Solid);
             // Unused slots hold NaN, and ScatterPlot skips NaN points instead of failing, so
             // points inside Min simply drop out of the plot.
-            wpl.OnNaN = ScottPlot.Plottable.ScatterPlot.NanBehavior.Ignore;
+            wpl.OnNaN = ScatterPlot.NanBehavior.Ignore;
             WpfPlot1.Configuration.DpiMeasure();
             // The radius starts near zero so the ring is hidden until SetCircleR sets a real
             // radius.
@@ -509,12 +507,12 @@ namespace PointCloudView
 
         private void ChangeMode_OnClick(object sender, MouseButtonEventArgs e)
         {
-            var model = IrCommon.ReadInt("Plot");
+            var mode = IrCommon.ReadInt("Plot");
             // The stored mode is flipped and the plot is rebuilt in the new mode; Refresh then
             // redraws the shapes on the new plot.
-            IrCommon.WriteInteger("Plot", model == 0 ? 1 : 0);
-            labModel.Content = model == 0 ? "Line" : "Point";
-            PlotInit(model == 0 ? 1 : 0);
+            IrCommon.WriteInteger("Plot", mode == 0 ? 1 : 0);
+            labMode.Content = mode == 0 ? "Line" : "Point";
+            PlotInit(mode == 0 ? 1 : 0);
             Refresh();
         }
     }
