@@ -109,7 +109,7 @@ namespace SafetyDesigner.Tests
         }
     }
 
-    /// <summary>A plug-in as 004_Extend writes them, found by the factory in this test assembly.</summary>
+    /// <summary>A plug-in as Extend writes them, found by the factory in this test assembly.</summary>
     public class TestScanner : Gs_x
     {
         public const int Id = 0x7001;
