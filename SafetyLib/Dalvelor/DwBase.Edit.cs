@@ -30,7 +30,7 @@ namespace SafetyLib.Dalvelor
         /// <summary>A press is being dragged.</summary>
         protected bool IsMouseDown { get; set; }
 
-        protected PlotFormData m_iamgeHelper => PlotFormData.Instance();
+        protected PlotFormData m_imageHelper => PlotFormData.Instance();
 
         /// <summary>
         /// Hits from the live scanner are being analysed and shown; the shape is then read-only.

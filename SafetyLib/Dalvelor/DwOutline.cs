@@ -42,8 +42,8 @@ namespace SafetyLib.Dalvelor
             UpdateGraphicToFit( pointsF);
             // The outline colour depends on the area's source, so zones can look different while
             // being edited.
-            System.Drawing.Color checkoutline = GetDwColorForEdit(Area.Color.PointColors.OutlineColor, Area.Source);
-            using (Pen penOutline = new Pen(checkoutline, 1.5f) { DashStyle = DashStyle.Dot })
+            System.Drawing.Color outlineColor = GetDwColorForEdit(Area.Color.PointColors.OutlineColor, Area.Source);
+            using (Pen penOutline = new Pen(outlineColor, 1.5f) { DashStyle = DashStyle.Dot })
             { graphic.DrawLines(penOutline, pointsF.ToArray()); }
 
             //display name
@@ -53,7 +53,7 @@ namespace SafetyLib.Dalvelor
                 // corners.
                 using (SolidBrush brush = new SolidBrush(Area.Color.PointColors.Text))
                 using (Font font = new Font("Arial", 9))
-                    graphic.DrawString(Area.Name, font, brush, new PointF(pointsF[1].X, pointsF[1].Y));
+                    graphic.DrawString(Area.Name, font, brush, pointsF[1]);
             }
         }
 

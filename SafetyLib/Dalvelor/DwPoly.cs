@@ -28,8 +28,6 @@ namespace SafetyLib.Dalvelor
         {
             // Right-button presses are not passed to the base class, so right-dragging never picks
             // up a single corner.
-            var pointsF = Area.Mask.Masks.Select(p => GetPixel(p)).ToList();
-
             // Right click is used to move "Entire Object" (Not single point).
             if (e.RightButton != MouseButtonState.Pressed)
             {
@@ -52,7 +50,7 @@ namespace SafetyLib.Dalvelor
 
             // handle point movement (activate when near point)
             if (MoveIndex >= 0)
-                MovePoint((float)mouseCoordinates.X, (float)mouseCoordinates.Y);
+                MovePoint(mouseCoordinates.X, mouseCoordinates.Y);
         }
 
         /// <summary>

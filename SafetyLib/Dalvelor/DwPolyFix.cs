@@ -40,7 +40,6 @@ namespace SafetyLib.Dalvelor
         public override void OnMouseMove(object sender, MouseEventArgs e)
         {
             System.Windows.Point location = e.GetPosition(sender as IInputElement);
-            var mouseCoordinates = GetCoordinate(location);
 
             // handle nearest point
             var pointsF = this.Area.Mask.Masks.Select(p => GetPixel(p)).ToList();

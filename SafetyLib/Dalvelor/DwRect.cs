@@ -95,12 +95,9 @@ public class DwRect : DwRectFix
 
                 if (mFbDiagFixFunc != null)
                 {
-                    ADiag result;
-
                     if (ShowControlDataFrm == null)
                     {
-                        result = mFbDiagFixFunc(Mem);
-                        Mem = result;
+                        Mem = mFbDiagFixFunc(Mem);
                     }
                     else
                     {
@@ -120,11 +117,11 @@ public class DwRect : DwRectFix
     {
         var plotControl = (ScottPlot.WpfPlot)sender;
 
-        if (IsMouseDown == true)
+        if (IsMouseDown)
         {
             System.Windows.Point mousePos = e.GetPosition(plotControl);
-            Coordinates m_startPos = plotControl.Plot.GetCoordinates((float)mousePos.X, (float)mousePos.Y);
-            MovePoint((float)m_startPos.X, (float)m_startPos.Y);
+            Coordinates mouseCoordinates = plotControl.Plot.GetCoordinates((float)mousePos.X, (float)mousePos.Y);
+            MovePoint((float)mouseCoordinates.X, (float)mouseCoordinates.Y);
         }
 
         base.OnMouseMove(sender, e);

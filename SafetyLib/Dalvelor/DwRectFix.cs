@@ -81,9 +81,9 @@ public class DwRectFix : DwBase
                 if (e.LeftButton == MouseButtonState.Released)
                 {
                     System.Windows.Point mousePos = e.GetPosition(plotControl);
-                    Coordinates m_startPos = plotControl.Plot.GetCoordinates((float)mousePos.X, (float)mousePos.Y);
+                    Coordinates mouseCoordinates = plotControl.Plot.GetCoordinates((float)mousePos.X, (float)mousePos.Y);
 
-                    int nPos = CheckCrossPos((float)m_startPos.X, (float)m_startPos.Y);
+                    int nPos = CheckCrossPos((float)mouseCoordinates.X, (float)mouseCoordinates.Y);
                     switch ((REgionPosition)nPos)
                     {
                         case REgionPosition.NONE:
@@ -222,27 +222,26 @@ public class DwRectFix : DwBase
     {
         Pixel pixel = plot.Plot.GetPixel(pt.X, pt.Y);
         PixelRect rect = plot.Plot.RenderManager.LastRender.DataRect;
-        bool result = (rect.Left <= pixel.X && pixel.X <= rect.Right) && (rect.Top <= pixel.Y && pixel.Y <= rect.Bottom);
-        return result;
+        return (rect.Left <= pixel.X && pixel.X <= rect.Right) && (rect.Top <= pixel.Y && pixel.Y <= rect.Bottom);
     }
 
 
     private void SetXPoint(WpfPlot plot, System.Windows.Point mousePoint, int nIndex)
     {
-        Coordinates m_startPos = plot.Plot.GetCoordinates((float)mousePoint.X, (float)mousePoint.Y);
+        Coordinates mouseCoordinates = plot.Plot.GetCoordinates((float)mousePoint.X, (float)mousePoint.Y);
 
         float value = InRect(list[nIndex], plot) ? 0.05f : 0f;
-        float fX = (m_startPos.X > 0) ? (float)(m_startPos.X - value) : 0;
+        float fX = (mouseCoordinates.X > 0) ? (float)(mouseCoordinates.X - value) : 0;
         PointMove[nIndex] = new DwPoint(fX, PointMove[nIndex].Y, 0);
     }
 
     private void SetZPoint(WpfPlot plot, System.Windows.Point mousePoint, int nIndex)
     {
-        Coordinates m_startPos = plot.Plot.GetCoordinates((float)mousePoint.X, (float)mousePoint.Y);
+        Coordinates mouseCoordinates = plot.Plot.GetCoordinates((float)mousePoint.X, (float)mousePoint.Y);
 
         float value = InRect(list[nIndex], plot) ? 0.05f : 0f;
-        float fX = (m_startPos.Y > 0) ? (float)(m_startPos.Y - value) : 0;
+        float fZ = (mouseCoordinates.Y > 0) ? (float)(mouseCoordinates.Y - value) : 0;
 
-        PointMove[nIndex] = new DwPoint(PointMove[nIndex].X, fX, 0);
+        PointMove[nIndex] = new DwPoint(PointMove[nIndex].X, fZ, 0);
     }
 }

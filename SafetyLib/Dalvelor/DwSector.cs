@@ -26,14 +26,14 @@ public partial class DwSector : DwBase
     {
     }
 
-    private readonly global::LiDarHelper.BinObj.DwMask.DwPoint m_originPoint = new global::LiDarHelper.BinObj.DwMask.DwPoint(0.0f, 0.0f, 0.0f);
+    private readonly DwPoint m_originPoint = new DwPoint(0.0f, 0.0f, 0.0f);
 
     private void InitList()
     {
-        base.list = new List<global::LiDarHelper.BinObj.DwMask.DwPoint>
+        list = new List<DwPoint>
         {
             m_originPoint,
-            new global::LiDarHelper.BinObj.DwMask.DwPoint(0.0f, 0.0f, 0.0f)
+            new DwPoint(0.0f, 0.0f, 0.0f)
         };
     }
 
@@ -42,12 +42,12 @@ public partial class DwSector : DwBase
         // The sector shows its area's points as every shape does; the masks below add to that.
         base.Draw();
 
-        int count = base.list.Count;
+        int count = list.Count;
 
         //시작점이 0,0인경우는 Draw를 하지 않는다.
         if (IsMouseMove)
         {
-            if (count == 0 || (count == 1 && base.list[0].X == 0 && base.list[0].Y == 0 && base.list[0].Z == 0))
+            if (count == 0 || (count == 1 && list[0].X == 0 && list[0].Y == 0 && list[0].Z == 0))
             {
                 return;
             }
@@ -104,10 +104,10 @@ public partial class DwSector : DwBase
 
             if (IsMouseMove)
             {
-                double maxX = base.m_iamgeHelper.GetFovMaxLength() + 0.3;
+                double maxX = m_imageHelper.GetFovMaxLength() + 0.3;
 
-                Pixel tl = DwPlot.GetPixel((double)X + maxX, (double)Y + maxX);
-                Pixel br = DwPlot.GetPixel((double)X, (double)Y);
+                Pixel tl = DwPlot.GetPixel(X + maxX, Y + maxX);
+                Pixel br = DwPlot.GetPixel(X, Y);
 
                 float fPiOver18 = MaskConstants.fPiOver18F;
 
@@ -117,7 +117,7 @@ public partial class DwSector : DwBase
                         aeSector_StateMask = CreatePixelCircleSector(br.X, tl.X,
                          tl.Y, br.Y, fPiOver18,
                          fPiOver18);
-                        aeSector_StateMask.FillStyle.Color = (ScottPlot.Color)MaskState.DW3DMask.ColorOfState;
+                        aeSector_StateMask.FillStyle.Color = MaskState.DW3DMask.ColorOfState;
                         aeSector_StateMask.LineStyle.Width = 3.0f;
                         break;
 
@@ -125,7 +125,7 @@ public partial class DwSector : DwBase
                         aeSector_FieldMask = CreatePixelCircleSector(br.X, tl.X,
                           tl.Y, br.Y, fPiOver18,
                           fPiOver18);
-                        aeSector_FieldMask.FillStyle.Color = (ScottPlot.Color)MaskState.DW3DMask.ColorOfField;
+                        aeSector_FieldMask.FillStyle.Color = MaskState.DW3DMask.ColorOfField;
                         break;
                 }
             }
@@ -142,7 +142,7 @@ public partial class DwSector : DwBase
     {
 
         //true (read mode) /fail (edit mod)
-        IsMouseMove = e == null ? false : (IsRealtimeAnalyzing() ? true : false);
+        IsMouseMove = e != null && IsRealtimeAnalyzing();
         var plotControl = (ScottPlot.WpfPlot)sender;
 
         if (IsMouseMove)
@@ -153,7 +153,7 @@ public partial class DwSector : DwBase
             if (Area.GetAreaType() == AREA_TYPE.STATE || Area.GetAreaType() == AREA_TYPE.FIELD)
             {
                 // 도형생성
-                Pixel pixel = DwPlot.GetPixel((double)mousePos.X, (double)mousePos.Y);
+                Pixel pixel = DwPlot.GetPixel(mousePos.X, mousePos.Y);
 
                 float maskSize1 = GetMaskSize(LibEnum.LineType.MASKLINE_MAX);
                 float maskSize2 = GetMaskSize(LibEnum.LineType.MASKLINE_FIRST);
