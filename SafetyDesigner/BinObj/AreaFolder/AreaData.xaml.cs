@@ -128,7 +128,7 @@ public partial class AreaData : ILangUpdate
 
                     // Column 1 is X and column 2 is Y; column 0, the id, is read-only.
                     var index = e.Column.DisplayIndex;
-                    var par = CheckValue(textBox.Text, out var value);
+                    var parsed = CheckValue(textBox.Text, out var value);
                     var p = new Point(point.A, point.B);
                     if (index == 1)
                     {
@@ -143,7 +143,7 @@ public partial class AreaData : ILangUpdate
                     var r = IrConvertFormat.PointToR(p.X, p.Y);
                     // Edits are rejected, and the grid reloaded, when the new point lies nearer
                     // than 0.08 or farther than 30 from the origin.
-                    if (!par || Math.Abs(r) < 0.08f || r > 30)
+                    if (!parsed || Math.Abs(r) < 0.08f || r > 30)
                     {
                         SetAreaData(_area, -1);
                         return;
@@ -187,12 +187,12 @@ public partial class AreaData : ILangUpdate
                 {
                     var index = e.Column.DisplayIndex;
 
-                    var par = CheckValue(textBox.Text, out var value);
+                    var parsed = CheckValue(textBox.Text, out var value);
                     switch (index)
                     {
                         case 1:
                         {
-                            if (!par)
+                            if (!parsed)
                             {
                                 SetAreaData(_area, -1);
                                 return;
@@ -213,7 +213,7 @@ public partial class AreaData : ILangUpdate
                         case 2:
                         {
                             // Radius must lie within 0.08 to 30, the same bounds as the XY grid.
-                            if (!par || value is < 0.08f or > 30)
+                            if (!parsed || value is < 0.08f or > 30)
                             {
                                 SetAreaData(_area, -1);
                                 return;
@@ -237,13 +237,13 @@ public partial class AreaData : ILangUpdate
         }
     }
 
-    private bool CheckValue(string value, out float outPut)
+    private bool CheckValue(string value, out float result)
     {
-        outPut = 0;
+        result = 0;
         // A comma is taken as decimal point, so "1,5" parses as 1.5; parsing is culture-invariant.
         value = value.Replace(",", ".");
         var isNumber = value.All(child => "-1234567890.".Contains(child));
-        return isNumber && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out outPut);
+        return isNumber && float.TryParse(value, NumberStyles.Float, CultureInfo.InvariantCulture, out result);
     }
 
     private void RdBtn_OnClick(object sender, RoutedEventArgs e)
@@ -270,10 +270,7 @@ public partial class AreaData : ILangUpdate
     {
         rdA.Content = "XY".ToI18N();
         rdB.Content = "Polar".ToI18N();
-        var deleteD = meuDeleteD;
-        var deleteR = meuDeleteR;
-        var txt = "Delete".ToI18N();
-        deleteD.Header = deleteR.Header = txt;
+        meuDeleteD.Header = meuDeleteR.Header = "Delete".ToI18N();
     }
 
     private void MenuItem_OnClick(object sender, RoutedEventArgs e)
