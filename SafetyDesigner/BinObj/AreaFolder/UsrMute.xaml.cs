@@ -105,17 +105,17 @@ namespace SafetyDesigner.BinObj.AreaFolder
                 // Input i is read from Ios at offset 16, so the first safety input maps to Ios[16]
                 // and the last candidate to Ios[26].
                 var func = flashBin.Ios[i + 16].Function;
-                var temp = new Pin(func, inArray[i], inArray[i + 1]);
+                var pair = new Pin(func, inArray[i], inArray[i + 1]);
 
                 // An area whose OutputPinA is Output2 only accepts MUTE1 inputs; every other
                 // output accepts MUTE2.
-                var muteA = areaObj.OutputPinA == SafeIdOutput.Output2
+                var acceptedMute = areaObj.OutputPinA == SafeIdOutput.Output2
                     ? PinIo.MUTE1
                     : PinIo.MUTE2;
                 if (func == PinIo.MUTE1 || func == PinIo.MUTE2)
-                    if (muteA == func)
+                    if (acceptedMute == func)
                     {
-                        cmBox.Items.Add(temp);
+                        cmBox.Items.Add(pair);
                         // Selecting index 0 after each add keeps the first matching pair selected.
                         cmBox.SelectedIndex = 0;
                     }
