@@ -31,7 +31,7 @@ namespace SafetyDesigner.BinObj.Base
                 thread = new Thread(() =>
                 {
                     IrLogExpand.ToDebug(string.Format("Download {0}[size:{1}] to liDar[{2}]", fileName, data.Length, ip));
-                    var flag = true;
+                    var preFilling = true;
                     try
                     {
                         var clearTime = IrCommon.ReadInt("ClearTime", 40);
@@ -46,13 +46,13 @@ namespace SafetyDesigner.BinObj.Base
                             // after 10 s of 40 it shows 5%.
                             System.Threading.ThreadPool.QueueUserWorkItem(callBack =>
                             {
-                                var time = DateTime.Now;
-                                while ((DateTime.Now - time).TotalSeconds < clearTime && flag)
+                                var start = DateTime.Now;
+                                while ((DateTime.Now - start).TotalSeconds < clearTime && preFilling)
                                 {
-                                    var t2 = (DateTime.Now - time).TotalSeconds;
+                                    var elapsed = (DateTime.Now - start).TotalSeconds;
                                     this.Dispatcher.Invoke(() =>
                                     {
-                                        double transferring = t2 / clearTime * 0.2F;
+                                        double transferring = elapsed / clearTime * 0.2F;
                                         lab.Content = string.Format("{0:P0} Transferring", transferring);
                                         pb.Value = transferring * 100;
                                     });
@@ -63,19 +63,19 @@ namespace SafetyDesigner.BinObj.Base
                             {
                                 // The first progress, failure or finish event stops the timed
                                 // pre-fill loop.
-                                flag = false;
+                                preFilling = false;
                                 this.Dispatcher.Invoke(() =>
                                 {
-                                    var num = transferred / (total * 1F);
+                                    var progress = transferred / (total * 1F);
                                     // Real progress is mapped into the 20-100% range; half the
                                     // file sent shows 60% and a bar value of 70.
-                                    lab.Content = string.Format("{0:P0} Transferring", num * 0.8 + 0.2);
-                                    pb.Value = num * 100F + 20;
+                                    lab.Content = string.Format("{0:P0} Transferring", progress * 0.8 + 0.2);
+                                    pb.Value = progress * 100F + 20;
                                 });
                             };
                             tftp.TransferFailed += (code, msg) =>
                             {
-                                flag = false;
+                                preFilling = false;
                                 this.Dispatcher.Invoke(() =>
                                 {
                                     // Code 7 is shown as a password error rather than with the
@@ -88,7 +88,7 @@ namespace SafetyDesigner.BinObj.Base
                             };
                             tftp.TransferFinished += () =>
                             {
-                                flag = false;
+                                preFilling = false;
                                 this.Dispatcher.Invoke(() =>
                                 {
                                     tip.Text = Lang.ToI18N("Transfer Finished");
@@ -105,7 +105,7 @@ namespace SafetyDesigner.BinObj.Base
                     catch (Exception ex)
                     {
                         // A failed send stops the pre-fill and shows its reason, as a refusal does.
-                        flag = false;
+                        preFilling = false;
                         IrLogExpand.ToError(ex, "FrmDownLoad:");
                         this.Dispatcher.Invoke(() => tip.Text = ex.Message);
                     }
