@@ -101,7 +101,7 @@ namespace SafetyDesigner.BinObj.Base
                                 File.WriteAllBytes(Model.CurrentFilePath, FlashBin.GetBytes());
                             break;
                         case "meuSaveAs":
-                            if (e.Source is IUpdate update2) update2.Update();
+                            if (e.Source is IUpdate updateSaveAs) updateSaveAs.Update();
                             SaveAs();
                             break;
                     }
