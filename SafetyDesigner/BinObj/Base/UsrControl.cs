@@ -24,17 +24,17 @@ namespace SafetyDesigner.BinObj.Base
         public virtual List<UserMenuItem> GetMenu()
         {
             List<UserMenuItem> menuItems = new List<UserMenuItem>();
-            var item = new UserMenuItem {Tag = "UserManual", Header = Lang.ToI18N("UserManual")};
-            item.Click += Menu_OnClick;
-            menuItems.Add(item);
+            var itemManual = new UserMenuItem {Tag = "UserManual", Header = Lang.ToI18N("UserManual")};
+            itemManual.Click += Menu_OnClick;
+            menuItems.Add(itemManual);
             var itemRecovery = new UserMenuItem {Tag = "FactoryReset", Header = Lang.ToI18N("FactoryReset")};
             itemRecovery.Click += Menu_OnClick;
             menuItems.Add(itemRecovery);
             if (Model.Oem == "LGS PRO")
             {
-                var item2 = new UserMenuItem {Tag = "FirmwareUpgrade", Header = Lang.ToI18N("FirmwareUpgrade")};
-                item2.Click += Menu_OnClick;
-                menuItems.Add(item2);
+                var itemUpgrade = new UserMenuItem {Tag = "FirmwareUpgrade", Header = Lang.ToI18N("FirmwareUpgrade")};
+                itemUpgrade.Click += Menu_OnClick;
+                menuItems.Add(itemUpgrade);
             }
 
             return menuItems;
