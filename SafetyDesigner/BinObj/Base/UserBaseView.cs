@@ -129,44 +129,44 @@ public abstract class UserBaseView : UsrControl, IUpdate
     protected virtual void Draw_OnClick(object sender, MouseButtonEventArgs e)
     {
         if (sender is not Border border) return;
-        var mask = Model.CurrentBank.Areas[AreaId];
+        var area = Model.CurrentBank.Areas[AreaId];
         switch (border.Name.ToLower())
         {
             case "clear":
-                mask.Mask = new DmBase();
+                area.Mask = new DmBase();
                 break;
             case "poly":
-                mask.Mask = new DmPoly();
+                area.Mask = new DmPoly();
                 break;
             case "poly_fix":
-                mask.Mask = new DmPolyFix();
+                area.Mask = new DmPolyFix();
                 break;
             case "rect":
-                mask.Mask = new DmRect();
+                area.Mask = new DmRect();
                 break;
             case "rect_fix":
-                mask.Mask = new DmRectFix();
+                area.Mask = new DmRectFix();
                 break;
             case "area":
                 // An outline is built from the live cloud, so it is only offered while the scanner
                 // is open.
                 if (OleLiDar?.IsOpen ?? false)
-                    mask.Mask = new DmOutline(CfView.Cf);
+                    area.Mask = new DmOutline(CfView.Cf);
                 break;
             case "line":
-                mask.Mask = new DmLine();
+                area.Mask = new DmLine();
                 break;
             case "line_free":
-                mask.Mask = new DmLineFree();
+                area.Mask = new DmLineFree();
                 break;
             case "sector":
-                mask.Mask = new DmSector();
+                area.Mask = new DmSector();
                 break;
         }
 
         // Redraw order: clear, then the edited area, then the whole bank for context.
         CfView.Refresh();
-        CfView.LoadDraw(mask);
+        CfView.LoadDraw(area);
         CfView.LoadDraw(Model.CurrentBank, AreaId);
         CfView_Changed(null, -1);
     }
@@ -252,13 +252,13 @@ public abstract class UserBaseView : UsrControl, IUpdate
                 if (clipboard == null || !clipboard.GetDataPresent(DataFormats.Text))
                     break;
                 //获取剪切板文本
-                var text = (string)clipboard.GetData(DataFormats.Text);
+                var bankIdText = (string)clipboard.GetData(DataFormats.Text);
                 //复制数据
                 foreach (var sourceBank in _bin.Banks)
                 {
                     // The match is on the id text as placed by Copy, so surrounding whitespace or
                     // other text finds no bank and Paste does nothing.
-                    if (sourceBank.BankId.ToString() != text)
+                    if (sourceBank.BankId.ToString() != bankIdText)
                         continue;
                     // Iterates by the target's area count; a source bank with fewer areas would
                     // throw here.
