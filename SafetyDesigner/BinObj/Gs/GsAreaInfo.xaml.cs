@@ -48,7 +48,7 @@ namespace SafetyDesigner.BinObj.Gs
                 {
                     samples[i] = new UsrValue(2 + i, "{0}x");
                 }
-                Sample.AddItem(samples, (ushort)Area.SampleFrame);
+                Sample.AddItem(samples, Area.SampleFrame);
                 Mute.Init(flash, Area);
             }
             LangUpdate();
