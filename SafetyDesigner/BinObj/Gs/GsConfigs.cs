@@ -17,7 +17,6 @@ using SafetyDesigner.ItemGrid.FindItems;
 using SafetyDesigner.Public;
 using SafetyDesigner.Public.Interface;
 using SafetyLib.Public;
-using om = SafetyDesigner.I18n.Lang;
 namespace SafetyDesigner.BinObj.Gs
 {
     /// <summary>
@@ -48,7 +47,7 @@ namespace SafetyDesigner.BinObj.Gs
                     {
                         // Online sessions stamp the connected device's model ID into the flash
                         // info.
-                        gs.Info.ModelId = Public.Model.CurrentLiDar.ModelID;
+                        gs.Info.ModelId = Model.CurrentLiDar.ModelID;
                     }
                 }
             }
@@ -88,9 +87,9 @@ namespace SafetyDesigner.BinObj.Gs
                             // In online mode with a connected device, a device object is created
                             // from the current model ID and the view is connected to it. Offline,
                             // the view gets no device.
-                            if (IsOnline && Public.Model.CurrentLiDar != null)
+                            if (IsOnline && Model.CurrentLiDar != null)
                             {
-                                LiDarBase lidarObj = Public.Model.LiDarFactory.Create(Public.Model.CurrentLiDar.ModelID);
+                                LiDarBase lidarObj = Model.LiDarFactory.Create(Model.CurrentLiDar.ModelID);
 
                                 // When the factory returns null, usercontrol stays null, so the
                                 // current page and its highlighted label are kept.
@@ -102,8 +101,8 @@ namespace SafetyDesigner.BinObj.Gs
                                 }
                                 else
                                 {
-                                    IrLogExpand.ToError($"Can't Created LiDAR,Model ID :[{Public.Model.CurrentLiDar.ModelID}] Error", "");
-                                    MessageBox.Show("Can't Created LiDAR", $"Error id:{Public.Model.CurrentLiDar.ModelID}", MessageBoxButton.OK);
+                                    IrLogExpand.ToError($"Can't Created LiDAR,Model ID :[{Model.CurrentLiDar.ModelID}] Error", "");
+                                    MessageBox.Show("Can't Created LiDAR", $"Error id:{Model.CurrentLiDar.ModelID}", MessageBoxButton.OK);
                                 }
                             }
                             else
@@ -164,14 +163,14 @@ namespace SafetyDesigner.BinObj.Gs
 
         public override List<UserMenuItem> GetMenu()
         {
-            List<UserMenuItem> meuMuItems = new List<UserMenuItem>();
+            List<UserMenuItem> menuItems = new List<UserMenuItem>();
             var manual = new UserMenuItem() { Tag = "UserManual", Header = "UserManual".ToI18N() };
             manual.Click += Menu_OnClick;
-            meuMuItems.Add(manual);
+            menuItems.Add(manual);
 
             var Recovery = new UserMenuItem() { Tag = "Net Config Recovery", Header = "Net Config Recovery".ToI18N() };
             Recovery.Click += Menu_OnClick;
-            meuMuItems.Add(Recovery);
+            menuItems.Add(Recovery);
 
             // The "Password" parent has no click handler. Only its two children act.
             var password = new UserMenuItem() { Tag = "Password", IsEnabled = IsOnline, Header = "Password".ToI18N() };
@@ -183,9 +182,9 @@ namespace SafetyDesigner.BinObj.Gs
             forget.Click += Menu_OnClick;
             password.Items.Add(ch);
             password.Items.Add(forget);
-            meuMuItems.Add(password);
+            menuItems.Add(password);
 
-            return meuMuItems;
+            return menuItems;
         }
 
         protected override void Menu_OnClick(object sender, RoutedEventArgs e)
@@ -197,7 +196,7 @@ namespace SafetyDesigner.BinObj.Gs
                 switch (menu.Tag)
                 {
                     case "ChangePassword":
-                        var czpw = new BinObj.AreaFolder.FrmChangePassword()
+                        var czpw = new FrmChangePassword()
                         {
                             Owner = this.Owner,
                             WindowStartupLocation = WindowStartupLocation.CenterOwner
@@ -205,7 +204,7 @@ namespace SafetyDesigner.BinObj.Gs
                         czpw.ShowDialog();
                         break;
                     case "ForgetPassword":
-                        var fgpw = new BinObj.AreaFolder.FrmPasswordReset()
+                        var fgpw = new FrmPasswordReset()
                         {
                             Owner = this.Owner,
                             WindowStartupLocation = WindowStartupLocation.CenterOwner
@@ -221,14 +220,14 @@ namespace SafetyDesigner.BinObj.Gs
 
         public override void LangUpdate()
         {
-            meuNew.Header = om.ToI18N("New");
-            meuOpen.Header = om.ToI18N("Open");
-            meuSave.Header = om.ToI18N("Save");
-            meuSaveAs.Header = om.ToI18N("SaveAs");
-            labProject.Content = om.ToI18N("ProjectInfo");
-            labConfiguration.Content = om.ToI18N("Configuration");
-            labMonitoring.Content = om.ToI18N("Monitoring");
-            labConfirm.Content = om.ToI18N("Confirm");
+            meuNew.Header = Lang.ToI18N("New");
+            meuOpen.Header = Lang.ToI18N("Open");
+            meuSave.Header = Lang.ToI18N("Save");
+            meuSaveAs.Header = Lang.ToI18N("SaveAs");
+            labProject.Content = Lang.ToI18N("ProjectInfo");
+            labConfiguration.Content = Lang.ToI18N("Configuration");
+            labMonitoring.Content = Lang.ToI18N("Monitoring");
+            labConfirm.Content = Lang.ToI18N("Confirm");
             if (ConfigContent.Child is ILangUpdate update)
             {
                 update.LangUpdate();
