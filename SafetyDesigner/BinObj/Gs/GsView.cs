@@ -29,16 +29,16 @@ namespace SafetyDesigner.BinObj.Gs
         {
             InitializeComponent();
         }
-        protected override void OnLoaded(object sender, RoutedEventArgs ex)
+        protected override void OnLoaded(object sender, RoutedEventArgs e)
         {
             CfView.AddPolygon = true;
-            base.OnLoaded(view, ex);
+            base.OnLoaded(view, e);
             LangUpdate();
         }
 
         protected override void CfView_Changed(object sender, int id)
         {
-            Data.SetAreaData(Public.Model.CurrentBank.Areas[AreaId], id);
+            Data.SetAreaData(Model.CurrentBank.Areas[AreaId], id);
             base.CfView_Changed(BankList, id);
         }
 
@@ -48,9 +48,9 @@ namespace SafetyDesigner.BinObj.Gs
             // Skips the redraw when the area already on show is chosen again.
             if (AreaId == areaId && CfView.Dalvelor?.Area == bank.Areas[areaId]) return;
             base.Model_BankChanged(bank, areaId);
-            if (bank is GsBank GsBank)
+            if (bank is GsBank gsBank)
             {
-                if (GsBank.Areas[areaId] is GsArea area)
+                if (gsBank.Areas[areaId] is GsArea area)
                 {
                     // Areas whose pin A is None or Warning get the default circle size of 20,
                     // whatever their MinLen. Only the other outputs use the MinLen lookup.
@@ -103,7 +103,7 @@ namespace SafetyDesigner.BinObj.Gs
         private void AreaInfo_ChangeEvent(object sender, EventArgs e)
         {
             // Only the area on show sets the circle; both OSSD tabs raise this when a bank loads.
-            if (sender is GsArea area && area == Public.Model.CurrentBank?.Areas[AreaId])
+            if (sender is GsArea area && area == Model.CurrentBank?.Areas[AreaId])
             {
                 // Maps the area's MinLen to a detection circle radius. MinLen values not listed,
                 // including 0, fall back to 20.
@@ -145,9 +145,9 @@ namespace SafetyDesigner.BinObj.Gs
 
         protected override void BankList_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (sender is ListBox bank)
+            if (sender is ListBox list)
             {
-                if (bank.SelectedItem is BankItem item)
+                if (list.SelectedItem is BankItem item)
                 {
                     base.BankList_OnSelectionChanged(sender, e);
                     if (_bin is GsFlash bin)
