@@ -56,8 +56,8 @@ public partial class UsrConfirm : UserBaseSetting, IUpdate
             // Byte 0 holds the option and EDM/interlock flags, byte 1 the EDM time step.
             var cfg32 = BitConverter.GetBytes(io.Cfg32);
             Option op = Option.RestartReset;
-            bool reset = (cfg32[0] & 0x02) == 0x02;
-            bool edm = (cfg32[0] & 0x08) == 0x08;
+            bool reset = (cfg32[0] & (byte)Option.Enable) == (byte)Option.Enable;
+            bool edm = (cfg32[0] & (byte)Option.EdmEnable) == (byte)Option.EdmEnable;
             // The three checks run in this order, so when several option bits are set the last
             // match wins: StartReset over RestartClear over RestartReset. With none set the mode
             // stays RestartReset.
@@ -104,16 +104,16 @@ public partial class UsrConfirm : UserBaseSetting, IUpdate
         // Groups are filtered against the value returned by PinCode: group i is listed only when
         // all its bits are present in it, so group 0 always passes. For example, with a value of
         // 5, groups 0, 1, 4 and 5 pass and 2, 3, 6 and 7 do not.
-        var store = Bin.PinCode();
+        var pinCode = Bin.PinCode();
         // The counter is a byte, so more than 255 groups would wrap it and never end the loop.
         for (byte i = 0; i < Bin.Banks.Length; i++)
         {
-            if ((byte)(store & i) != i) continue;
+            if ((byte)(pinCode & i) != i) continue;
             var bank = Bin.Banks[i];
-            var num = bank.Areas.Aggregate(0,
-                (current, anchor) => current + anchor.Mask.Masks.Count);
+            var maskCount = bank.Areas.Aggregate(0,
+                (current, area) => current + area.Mask.Masks.Count);
             // Groups with no masks in any area are left off the summary.
-            if (num <= 0) continue;
+            if (maskCount <= 0) continue;
             BankPanel.Children.Add(new UsrConfirmBank(bank, i));
         }
         return true;
