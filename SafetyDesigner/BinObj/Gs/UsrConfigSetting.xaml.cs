@@ -20,40 +20,40 @@ namespace SafetyDesigner.BinObj.Gs
     {
         #region pin functions
 
-        private const PinIo PinNone = 0;
+        private const PinIo PinNone = PinIo.None;
 
-        private const PinIo Out1 = (PinIo)0x4000;
-        private const PinIo Out2 = (PinIo)0x4001;
-        private const PinIo Out3 = (PinIo)0x4002;
-        private const PinIo Out4 = (PinIo)0x4003;
-        private const PinIo Out5 = (PinIo)0x4004;
-        private const PinIo Out6 = (PinIo)0x4005;
+        private const PinIo Out1 = PinIo.OUTPUT1;
+        private const PinIo Out2 = PinIo.OUTPUT2;
+        private const PinIo Out3 = PinIo.OUTPUT3;
+        private const PinIo Out4 = PinIo.OUTPUT4;
+        private const PinIo Out5 = PinIo.OUTPUT5;
+        private const PinIo Out6 = PinIo.OUTPUT6;
 
-        private const PinIo Edm1 = (PinIo)0x8010;
-        private const PinIo Edm2 = (PinIo)0x8011;
-        private const PinIo Reset1 = (PinIo)0x8012;
-        private const PinIo Reset2 = (PinIo)0x8013;
+        private const PinIo Edm1 = PinIo.EDM1;
+        private const PinIo Edm2 = PinIo.EDM2;
+        private const PinIo Reset1 = PinIo.RESET1;
+        private const PinIo Reset2 = PinIo.RESET2;
 
-        private const PinIo In1 = (PinIo)0xC000;
-        private const PinIo In2 = (PinIo)0xC001;
-        private const PinIo In3 = (PinIo)0xC002;
-        private const PinIo In4 = (PinIo)0xC003;
-        private const PinIo In5 = (PinIo)0xC004;
-        private const PinIo In6 = (PinIo)0xC005;
-        private const PinIo In7 = (PinIo)0xC006;
-        private const PinIo In8 = (PinIo)0xC007;
-        private const PinIo In9 = (PinIo)0xC008;
-        private const PinIo In10 = (PinIo)0xC009;
-        private const PinIo In11 = (PinIo)0xC00A;
-        private const PinIo In12 = (PinIo)0xC00B;
+        private const PinIo In1 = PinIo.INPUT1;
+        private const PinIo In2 = PinIo.INPUT2;
+        private const PinIo In3 = PinIo.INPUT3;
+        private const PinIo In4 = PinIo.INPUT4;
+        private const PinIo In5 = PinIo.INPUT5;
+        private const PinIo In6 = PinIo.INPUT6;
+        private const PinIo In7 = PinIo.INPUT7;
+        private const PinIo In8 = PinIo.INPUT8;
+        private const PinIo In9 = PinIo.INPUT9;
+        private const PinIo In10 = PinIo.INPUT10;
+        private const PinIo In11 = PinIo.INPUT11;
+        private const PinIo In12 = PinIo.INPUT12;
 
-        private const PinIo Mute1 = (PinIo)0xC030;
-        private const PinIo Mute2 = (PinIo)0xC031;
-        private const PinIo Mute3 = (PinIo)0xC032;
-        private const PinIo Mute4 = (PinIo)0xC033;
+        private const PinIo Mute1 = PinIo.MUTE1;
+        private const PinIo Mute2 = PinIo.MUTE1B;
+        private const PinIo Mute3 = PinIo.MUTE2;
+        private const PinIo Mute4 = PinIo.MUTE2B;
 
-        private const Option DynamicMode = (Option)192;
-        private const Option EdmEnabled = (Option)8;
+        private const Option DynamicMode = Option.CInterlock;
+        private const Option EdmEnabled = Option.EdmEnable;
 
         #endregion pin functions
 
@@ -117,10 +117,9 @@ namespace SafetyDesigner.BinObj.Gs
                     }
 
                     // Both reset pins stay locked while either output uses dynamic mode. They are
-                    // editable only when neither does. The assignments inside the ternary set sa
-                    // to the same value as sb.
-                    sb.IsEnabled = usrOssd1.mode != DynamicMode &&
-                                   usrOssd2.mode != DynamicMode ? sa.IsEnabled = true : sa.IsEnabled = false;
+                    // editable only when neither does.
+                    sb.IsEnabled = sa.IsEnabled = usrOssd1.mode != DynamicMode &&
+                                                  usrOssd2.mode != DynamicMode;
                 }
                 else //EDM
                 {
@@ -165,8 +164,8 @@ namespace SafetyDesigner.BinObj.Gs
                     }
 
                     // Both EDM pins are locked while either output has EDM enabled.
-                    sb.IsEnabled = usrOssd1.edm != EdmEnabled &&
-                                   usrOssd2.edm != EdmEnabled ? sa.IsEnabled = true : sa.IsEnabled = false;
+                    sb.IsEnabled = sa.IsEnabled = usrOssd1.edm != EdmEnabled &&
+                                                  usrOssd2.edm != EdmEnabled;
                 }
 
                 // Update writes the changed pin choices back to Bin before the labels are
@@ -195,7 +194,7 @@ namespace SafetyDesigner.BinObj.Gs
                 return child.Cmb.SelectedValue is PinIo io ? io : PinNone;
             }
 
-            return 0;
+            return PinNone;
         }
 
         private UsrIoPin FindIo(ushort id)
@@ -341,8 +340,7 @@ namespace SafetyDesigner.BinObj.Gs
             if (sender is UsrIoPin usr)
             {
                 var id = usr.Id;
-                var text = usr.Cmb.Text;
-                Console.WriteLine($"OnIoChanged\t id:{id}\t ComboBox:{text}");
+                Console.WriteLine($"OnIoChanged\t id:{id}\t ComboBox:{usr.Cmb.Text}");
                 var io = GetIo(id);
                 switch (id)
                 {
@@ -384,7 +382,7 @@ namespace SafetyDesigner.BinObj.Gs
                     for (ushort i = 5; i < 21; i++)
                     {
                         if (id != i && GetIo(i) == io)
-                            SetIo(i, 0);
+                            SetIo(i, PinNone);
                     }
                 }
 
@@ -417,8 +415,7 @@ namespace SafetyDesigner.BinObj.Gs
             // on the partner is cleared.
             if (!cio.ToString().StartsWith("MUTE"))
             {
-                var f1 = GetIo(fid);
-                if (f1.ToString().StartsWith("MUTE"))
+                if (GetIo(fid).ToString().StartsWith("MUTE"))
                     SetIo(fid, PinNone);
             }
 
@@ -528,9 +525,8 @@ namespace SafetyDesigner.BinObj.Gs
 
 
                 cmbBaud.Items.Clear();
-                var ls = new ushort[] { 100, 125, 200, 250, 400, 500, 800, 1000 };
-                foreach (var i in ls)
-                    cmbBaud.Items.Add(i);
+                foreach (var baud in new ushort[] { 100, 125, 200, 250, 400, 500, 800, 1000 })
+                    cmbBaud.Items.Add(baud);
 
                 cmbBaud.Text = Bin.CanBaud.ToString();
                 if (cmbBaud.SelectedIndex == -1)
@@ -604,9 +600,9 @@ namespace SafetyDesigner.BinObj.Gs
             // real list entry is chosen.
             if (sender is ComboBox cmb
                 && cmb.SelectedItem != null
-                && ushort.TryParse(cmb.SelectedItem.ToString(), out var @delay))
+                && ushort.TryParse(cmb.SelectedItem.ToString(), out var delay))
             {
-                Bin.InputDelay = @delay;
+                Bin.InputDelay = delay;
             }
         }
 
@@ -614,9 +610,9 @@ namespace SafetyDesigner.BinObj.Gs
         {
             if (sender is ComboBox cmb
                 && cmb.SelectedItem != null
-                && ushort.TryParse(cmb.SelectedItem.ToString(), out var @id))
+                && ushort.TryParse(cmb.SelectedItem.ToString(), out var id))
             {
-                Bin.CanNodeId = @id;
+                Bin.CanNodeId = id;
             }
         }
 
@@ -624,9 +620,9 @@ namespace SafetyDesigner.BinObj.Gs
         {
             if (sender is ComboBox cmb
                 && cmb.SelectedItem != null
-                && ushort.TryParse(cmb.SelectedItem.ToString(), out var @baud))
+                && ushort.TryParse(cmb.SelectedItem.ToString(), out var baud))
             {
-                Bin.CanBaud = @baud;
+                Bin.CanBaud = baud;
             }
         }
 
