@@ -49,12 +49,12 @@ namespace SafetyDesigner.BinObj.Vb
                         // Parse throws on a malformed address; the catch below logs it and the
                         // method returns false with the fields unfilled.
                         IPEndPoint address = new IPEndPoint(IPAddress.Parse(Model.CurrentLiDar.IP), 13700);
-                        QueryNet item = LiDarCmd.QueryNet(address);
+                        QueryNet netInfo = LiDarCmd.QueryNet(address);
                         // If the query returns nothing, the stored serial number is kept, but the
                         // connector is still taken from the current device.
-                        if (item != null)
+                        if (netInfo != null)
                         {
-                            Bin.Info.SerialNo = item.SerialNo;
+                            Bin.Info.SerialNo = netInfo.SerialNo;
                         }
                         Bin.Info.Connector = Model.CurrentLiDar.Model;
                     }
