@@ -138,12 +138,12 @@ namespace SafetyDesigner.BinObj.Vb
                             // 17 push-pull, bit 18 test pulse. Example: Cfg32 0x00050000 gives
                             // mode and test pulse on.
                             byte[] bytes = BitConverter.GetBytes(pin.Cfg32);
-                            int r1 = bytes[2] & 0x01;
-                            int r2 = bytes[2] & 0x02;
-                            int r4 = bytes[2] & 0x04;
-                            usrMode.IsCheck = r1 > 0;
-                            usrPushPull.IsCheck = r2 > 0;
-                            usrTestPulse.IsCheck = r4 > 0;
+                            int modeBit = bytes[2] & 0x01;
+                            int pushPullBit = bytes[2] & 0x02;
+                            int testPulseBit = bytes[2] & 0x04;
+                            usrMode.IsCheck = modeBit > 0;
+                            usrPushPull.IsCheck = pushPullBit > 0;
+                            usrTestPulse.IsCheck = testPulseBit > 0;
                             // The switches are shared by all inputs, so only the first input pin
                             // found is read.
                             return true;
@@ -161,9 +161,9 @@ namespace SafetyDesigner.BinObj.Vb
         /// </summary>
         public void Update()
         {
-            int r1 = usrMode.IsCheck ? 0x01 : 0x00;
-            int r2 = usrPushPull.IsCheck ? 0x02 : 0x00;
-            int r4 = usrTestPulse.IsCheck ? 0x04 : 0x00;
+            int modeBit = usrMode.IsCheck ? 0x01 : 0x00;
+            int pushPullBit = usrPushPull.IsCheck ? 0x02 : 0x00;
+            int testPulseBit = usrTestPulse.IsCheck ? 0x04 : 0x00;
             // 设置对应的bit
             foreach (var pin in Bin.Ios)
             {
@@ -176,7 +176,7 @@ namespace SafetyDesigner.BinObj.Vb
                         byte[] bytes = BitConverter.GetBytes(pin.Cfg32);
                         // Writes the same three bits to every input pin and clears the other five
                         // bits of byte 2, while bytes 0, 1 and 3 are kept.
-                        bytes[2] = (byte) (r1 | r2 | r4);
+                        bytes[2] = (byte) (modeBit | pushPullBit | testPulseBit);
                         pin.Cfg32 = BitConverter.ToUInt32(bytes, 0);
                         break;
                 }
@@ -200,9 +200,9 @@ namespace SafetyDesigner.BinObj.Vb
                 if (cmb.SelectedItem != null)
                 {
                     // "OFF" does not parse and is stored as zero, which switches the delay off.
-                    if (ushort.TryParse(cmb.SelectedItem.ToString(),out ushort u16))
+                    if (ushort.TryParse(cmb.SelectedItem.ToString(),out ushort delay))
                     {
-                        Bin.InputDelay = u16;
+                        Bin.InputDelay = delay;
                     }
                     else Bin.InputDelay = 0;
                 }
