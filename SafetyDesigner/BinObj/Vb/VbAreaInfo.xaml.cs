@@ -29,9 +29,9 @@ namespace SafetyDesigner.BinObj.Vb
         /// </summary>
         public void Set(VbFlash flash, AreaObj area)
         {
-            if (area is VbArea v)
+            if (area is VbArea vbArea)
             {
-                Area = v;
+                Area = vbArea;
                 // The second argument is the current MinLen, passed to AddItem to pick the
                 // matching entry.
                 Min.AddItem(new[]
@@ -42,13 +42,13 @@ namespace SafetyDesigner.BinObj.Vb
                     new UsrValue(50, "{0}mm(hand)"),
                     new UsrValue(75, "{0}mm(leg)"),
                     new UsrValue(150, "{0}mm(body)")
-                }, ((GsBinArea)Area).MinLen);
+                }, Area.MinLen);
 
                 var sampleUv = new UsrValue[10];
                 // Sampling choices run from 1x to 10x.
                 for (var i = 0; i < sampleUv.Length; i++) sampleUv[i] = new UsrValue(1 + i, "{0}x");
 
-                Sample.AddItem(sampleUv, (ushort)((GsBinArea)Area).SampleFrame);
+                Sample.AddItem(sampleUv, Area.SampleFrame);
             }
 
             LangUpdate();
@@ -67,10 +67,10 @@ namespace SafetyDesigner.BinObj.Vb
                 switch (e)
                 {
                     case "Min":
-                        ((GsBinArea)Area).MinLen = (ushort)item.Text;
+                        Area.MinLen = (ushort)item.Text;
                         break;
                     case "Sample":
-                        ((GsBinArea)Area).SampleFrame = (byte)item.Text;
+                        Area.SampleFrame = (byte)item.Text;
                         break;
                 }
 
