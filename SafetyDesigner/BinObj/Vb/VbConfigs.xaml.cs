@@ -48,7 +48,7 @@ namespace SafetyDesigner.BinObj.Vb
                     var vb = FlashBin as VbFlash;
                     if (vb != null)
                     {
-                        vb.Info.ModelId = SafetyDesigner.Public.Model.CurrentLiDar.ModelID;
+                        vb.Info.ModelId = Model.CurrentLiDar.ModelID;
                     }
                 }
             }
@@ -89,7 +89,7 @@ namespace SafetyDesigner.BinObj.Vb
                 // Labels at full opacity are the active tab; clicking it again rebuilds nothing.
                 if (item.Opacity > 0.6) return;
 
-                System.Windows.UIElement view = null;
+                UIElement view = null;
                 // Save belongs to the connected monitoring view only; tab 3 shows it again.
                 save.Visibility = Visibility.Hidden;
                 save.IsEnabled = false;
@@ -104,26 +104,26 @@ namespace SafetyDesigner.BinObj.Vb
                     case "3":
                         // Offline, or with no device picked, monitoring opens with no LiDAR, so no
                         // connection is tried and Save stays hidden.
-                        if (!IsOnline || SafetyDesigner.Public.Model.CurrentLiDar == null)
+                        if (!IsOnline || Model.CurrentLiDar == null)
                             view = new VbView(null, FlashBin);
                         else
                         {
-                            var liDar = SafetyDesigner.Public.Model.LiDarFactory.Create(SafetyDesigner.Public.Model.CurrentLiDar.ModelID);
+                            var liDar = Model.LiDarFactory.Create(Model.CurrentLiDar.ModelID);
                             if (liDar != null)
                             {
-                                var tmp = new VbView(liDar, FlashBin);
-                                tmp.ConnLiDar();
-                                view = tmp;
+                                var vbView = new VbView(liDar, FlashBin);
+                                vbView.ConnLiDar();
+                                view = vbView;
                                 // Save is shown only while a connected monitoring view is up.
                                 save.Visibility = Visibility.Visible;
                                 save.IsEnabled = true;
                             }
                             else
                             {
-                                IrLogExpand.ToError(string.Format("Can't Created LiDAR,Model ID :[{0}] Error", SafetyDesigner.Public.Model.CurrentLiDar.ModelID));
+                                IrLogExpand.ToError(string.Format("Can't Created LiDAR,Model ID :[{0}] Error", Model.CurrentLiDar.ModelID));
                                 // If the factory returns null, view stays null and the current tab
                                 // content and its highlighted label are kept.
-                                MessageBox.Show("Can't Created LiDAR", $"Error id:{SafetyDesigner.Public.Model.CurrentLiDar.ModelID}",MessageBoxButton.OK);
+                                MessageBox.Show("Can't Created LiDAR", $"Error id:{Model.CurrentLiDar.ModelID}",MessageBoxButton.OK);
                             }
                         }
 
@@ -141,9 +141,9 @@ namespace SafetyDesigner.BinObj.Vb
                     }
                     // Edits in the outgoing view are written back into FlashBin before it is
                     // disposed, so the next view reads them.
-                    if (ConfigContent.Child is IUpdate tmp)
+                    if (ConfigContent.Child is IUpdate update)
                     {
-                        tmp.Update();
+                        update.Update();
                     }
                     // Dispose clears ConfigContent, so the new view has to be attached after it.
                     Dispose();
@@ -161,12 +161,12 @@ namespace SafetyDesigner.BinObj.Vb
         public override System.Collections.Generic.List<UserMenuItem> GetMenu()
         {
             var menus = new System.Collections.Generic.List<UserMenuItem>();
-            var item1 = new UserMenuItem() { Tag = "UserManual", Header = Lang.ToI18N("UserManual") };
-            item1.Click += Menu_OnClick;
-            menus.Add(item1);
-            var item2 = new UserMenuItem() { Tag = "Net Config Recovery", Header = Lang.ToI18N("Net Config Recovery") };
-            item2.Click += Menu_OnClick;
-            menus.Add(item2);
+            var manualItem = new UserMenuItem() { Tag = "UserManual", Header = Lang.ToI18N("UserManual") };
+            manualItem.Click += Menu_OnClick;
+            menus.Add(manualItem);
+            var recoveryItem = new UserMenuItem() { Tag = "Net Config Recovery", Header = Lang.ToI18N("Net Config Recovery") };
+            recoveryItem.Click += Menu_OnClick;
+            menus.Add(recoveryItem);
             return menus;
         }
 
