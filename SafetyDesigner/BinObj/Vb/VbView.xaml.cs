@@ -32,13 +32,13 @@ namespace SafetyDesigner.BinObj.Vb
 
         /// <summary>On Loaded</summary>
         /// <param name="sender">Associated object</param>
-        /// <param name="ex">Parameter</param>
-        protected override void OnLoaded(object sender, RoutedEventArgs ex)
+        /// <param name="e">Parameter</param>
+        protected override void OnLoaded(object sender, RoutedEventArgs e)
         {
             // Must be set before the base load, which builds the drawing view from it.
             CfView.AddPolygon = true;
             // The base receives the empty drawing border rather than the sender as its host.
-            base.OnLoaded(view, ex);
+            base.OnLoaded(view, e);
             LangUpdate();
         }
 
@@ -61,22 +61,22 @@ namespace SafetyDesigner.BinObj.Vb
             // data.
             if (AreaId == areaId && CfView.Dalvelor?.Area == bank.Areas[areaId]) return;
             base.Model_BankChanged(bank, areaId);
-            if (!(bank is VbBank tmp)) return;
-            if (!(tmp.Areas[areaId] is VbArea obj)) return;
+            if (!(bank is VbBank vbBank)) return;
+            if (!(vbBank.Areas[areaId] is VbArea vbArea)) return;
             // Zones with no output or in collaborative mode get the default circle radius of 20;
             // every other output sizes it from MinLen.
-            switch ((SafeIdOutput) obj.OutputPinA)
+            switch (vbArea.OutputPinA)
             {
                 case SafeIdOutput.None:
                 case SafeIdOutput.Collaborative:
                     CfView.SetCircleR(20);
                     break;
                 default:
-                    AreaInfo_ChangeEvent(obj, null);
+                    AreaInfo_ChangeEvent(vbArea, null);
                     break;
             }
 
-            Data.SetAreaData(obj);
+            Data.SetAreaData(vbArea);
             foreach (var item in bankTab.Items.OfType<TabItem>())
             {
                 // Only the tab whose Tag matches the zone index gets the debug outline; tags are
@@ -85,20 +85,20 @@ namespace SafetyDesigner.BinObj.Vb
                 // StartAngle is in hundredths of a degree and is shifted by 90 degrees, with 36000
                 // added so the result never goes negative. Example: 4500 gives
                 // (4500+27000)%36000/100 = 315.0.
-                var startAngle = (obj.StartAngle + 36000 - 9000) % 36000 / 100f;
+                var startAngle = (vbArea.StartAngle + 36000 - 9000) % 36000 / 100f;
                 // The 270 degree field is split evenly across the beams; AngleCount of 0 gives
                 // infinity here and an empty loop below.
-                var sevAngle = 270f / (obj.AngleCount);
-                var d = new List<System.Drawing.PointF>();
-                for (var i = 0; i < obj.AngleCount; i++)
+                var stepAngle = 270f / (vbArea.AngleCount);
+                var points = new List<System.Drawing.PointF>();
+                for (var i = 0; i < vbArea.AngleCount; i++)
                 {
                     // Range maxima are divided by 1000 before conversion, so they are taken as
                     // millimetres and plotted in metres.
-                    d.Add(IrConvertFormat.PointToPolar(obj.Ranges[i].Max / 1000f, (startAngle + sevAngle * i)));
+                    points.Add(IrConvertFormat.PointToPolar(vbArea.Ranges[i].Max / 1000f, (startAngle + stepAngle * i)));
                 }
 
                 CfView.Dalvelor?.DebugHit.Clear();
-                CfView.Dalvelor?.DebugHit.AddRange(d);
+                CfView.Dalvelor?.DebugHit.AddRange(points);
                 break;
             }
         }
@@ -109,9 +109,9 @@ namespace SafetyDesigner.BinObj.Vb
         private void AreaInfo_ChangeEvent(object sender, EventArgs e)
         {
             // Only the zone on show sizes the circle; a tab filled with another zone leaves it.
-            if (!(sender is VbArea tmp) || tmp != Model.CurrentBank.Areas[AreaId]) return;
+            if (!(sender is VbArea vbArea) || vbArea != Model.CurrentBank.Areas[AreaId]) return;
             // MinLen maps to a fixed circle radius; any value not listed falls back to 20.
-            switch (tmp.MinLen)
+            switch (vbArea.MinLen)
             {
                 case 20:
                     CfView.SetCircleR(1.25);
@@ -155,7 +155,7 @@ namespace SafetyDesigner.BinObj.Vb
         /// <param name="e">trigger parameters</param>
         protected override void BankList_OnSelectionChanged(object sender, SelectionChangedEventArgs e)
         {
-            if (!(sender is ListBox tmpH))
+            if (!(sender is ListBox listBox))
             {
                 // Events with no ListBox sender or no BankItem selected are marked handled and
                 // skip the base.
@@ -163,7 +163,7 @@ namespace SafetyDesigner.BinObj.Vb
                 return;
             }
 
-            if (!(tmpH.SelectedItem is BankItem item))
+            if (!(listBox.SelectedItem is BankItem bankItem))
             {
                 e.Handled = true;
                 return;
@@ -171,28 +171,28 @@ namespace SafetyDesigner.BinObj.Vb
             base.BankList_OnSelectionChanged(sender, e);
             if (_bin is VbFlash flash)
             {
-                if (item.Bank is VbBank tmp)
+                if (bankItem.Bank is VbBank vbBank)
                 {
-                    foreach (var obj in tmp.Areas.OfType<VbArea>())
+                    foreach (var vbArea in vbBank.Areas.OfType<VbArea>())
                     {
                         // Only off-switch and pre-warning zones reach the two output tabs; when
                         // several zones share an output, the last one wins.
-                        switch (obj.OutputPinA)
+                        switch (vbArea.OutputPinA)
                         {
                             case SafeIdOutput.OffSwitch:
-                                OSSD1.Set(flash, obj);
+                                OSSD1.Set(flash, vbArea);
                                 break;
                             case SafeIdOutput.PreWarning:
-                                OSSD2.Set(flash, obj);
+                                OSSD2.Set(flash, vbArea);
                                 break;
                         }
                     }
                 }
             }
 
-            grbConfig.Header = Lang.ToI18N("Bank Config")+ "[" + item.Id + "]";
+            grbConfig.Header = Lang.ToI18N("Bank Config")+ "[" + bankItem.Id + "]";
 
-            title.Content = Lang.ToI18N("Regional configuration") +"[" + item.Id + "]";
+            title.Content = Lang.ToI18N("Regional configuration") +"[" + bankItem.Id + "]";
             e.Handled = true;
         }
 
@@ -208,10 +208,10 @@ namespace SafetyDesigner.BinObj.Vb
             }
 
             // The bank id is appended only while a bank is selected.
-            if (BankList.SelectedItem is BankItem tmpH)
+            if (BankList.SelectedItem is BankItem bankItem)
             {
-                grbConfig.Header = Lang.ToI18N("Bank Config") + "[" + tmpH.Id + "]";
-                title.Content = Lang.ToI18N("Regional configuration") + "[" + tmpH.Id + "]";
+                grbConfig.Header = Lang.ToI18N("Bank Config") + "[" + bankItem.Id + "]";
+                title.Content = Lang.ToI18N("Regional configuration") + "[" + bankItem.Id + "]";
             }
             else
             {
@@ -240,9 +240,9 @@ namespace SafetyDesigner.BinObj.Vb
         public override bool Update(FlashObj flash)
         {
             // Flash objects of another type are ignored but still reported as handled.
-            if (!(flash is VbFlash tmp)) return true;
+            if (!(flash is VbFlash vbFlash)) return true;
             _bin = flash;
-            var code = tmp.PinCode();
+            var code = vbFlash.PinCode();
 
             BankList.Items.Clear();
             for (byte i = 0; i < _bin.Banks.Length; i++)
