@@ -47,22 +47,22 @@ namespace SafetyDesigner.BinObj.Vf
                     save.IsEnabled = false;
                     return;
                 }
-                var iLiDar = Model.LiDarFactory.Create(Model.CurrentLiDar.ModelID);
-                if (iLiDar != null)
+                var liDar = Model.LiDarFactory.Create(Model.CurrentLiDar.ModelID);
+                if (liDar != null)
                 {
                     // The flash data takes the connected scanner's model ID so that what is saved
                     // matches that model.
                     FlashBin.ModelId = Model.CurrentLiDar.ModelID;
 
-                    var temp = new VfView(iLiDar,FlashBin){Tag = Tag};
-                    temp.ConnLiDar();
+                    var vfView = new VfView(liDar,FlashBin){Tag = Tag};
+                    vfView.ConnLiDar();
                     save.Visibility = Visibility.Visible;
                     save.IsEnabled = true;
 
                     // The new view is connected before the old one is disposed and swapped in; if
                     // ConnLiDar throws, the catch below logs it and the previous view stays shown.
                     Dispose();
-                    ConfigContent.Child = temp;
+                    ConfigContent.Child = vfView;
                 }
                 else
                 {
@@ -102,9 +102,9 @@ namespace SafetyDesigner.BinObj.Vf
 
         protected override void Menu_OnClick(object sender, RoutedEventArgs e)
         {
-            if (sender is MenuItem mu)
+            if (sender is MenuItem menuItem)
             {
-                switch (mu.Tag as string)
+                switch (menuItem.Tag as string)
                 {
                     case "LiDAR Web Page":
                         // Checked again at click time because the scanner or online state may have
@@ -139,12 +139,12 @@ namespace SafetyDesigner.BinObj.Vf
             labConfiguration.Content = Lang.ToI18N("Configuration");
 
             if (ConfigContent.Child is ILangUpdate view) view.LangUpdate();
-            if (liDarItem.Child is ILangUpdate finLiDar) finLiDar.LangUpdate();
+            if (liDarItem.Child is ILangUpdate findItem) findItem.LangUpdate();
         }
 
         public override void Dispose()
         {
-            if (ConfigContent.Child is IDisposable dis) dis.Dispose();
+            if (ConfigContent.Child is IDisposable disposable) disposable.Dispose();
         }
     }
 }
