@@ -32,7 +32,7 @@ namespace SafetyDesigner.BinObj.Vf
             InitializeComponent();
         }
 
-        protected override void OnLoaded(object sender, RoutedEventArgs ex)
+        protected override void OnLoaded(object sender, RoutedEventArgs e)
         {
             // Cleared before base loading, which shows and loads the scan view.
             CfView.AddPolygon = false;
@@ -42,7 +42,7 @@ namespace SafetyDesigner.BinObj.Vf
                 lidar.SafeZoneReceive -= SafeLiDar_SafeZoneReceive;
                 lidar.SafeZoneReceive += SafeLiDar_SafeZoneReceive;
             }
-            base.OnLoaded(view, ex);
+            base.OnLoaded(view, e);
             // The mode flag is false only for model id 289.
             CfView.ShowMode(_bin.ModelId != 289);
             LangUpdate();
@@ -55,8 +55,7 @@ namespace SafetyDesigner.BinObj.Vf
             // 0..32767.
             _ = System.Threading.Interlocked.Exchange(ref rpm, BitConverter.ToUInt16(e.Data, 24) & 0x7FFF);
 
-            var bank = Model.CurrentBank;
-            if (bank is VfBank bankVf)
+            if (Model.CurrentBank is VfBank bankVf)
             {
                 // Labels belong to the UI thread, so the restore text is rebuilt through the
                 // dispatcher. It runs only when the current bank is a VfBank.
@@ -176,7 +175,7 @@ namespace SafetyDesigner.BinObj.Vf
 
         private void OnComboTextChanged(object sender, string e)
         {
-            if (sender is SafetyDesigner.Public.Interface.IUsrOut combo)
+            if (sender is IUsrOut combo)
             {
                 if (Model.CurrentBank is VfBank vfBank)
                 {
@@ -245,14 +244,14 @@ namespace SafetyDesigner.BinObj.Vf
                     times[i] = new UsrValue(bank.StayTimeArray[i], "{0}");
                 }
                 // The current stay time is passed as the item to preselect.
-                Sample.AddItem(times, (ushort)bank.StayTime);
+                Sample.AddItem(times, bank.StayTime);
 
                 UsrValue[] len = new UsrValue[bank.SizeMinArray.Length];
                 for (int i = 0; i < bank.SizeMinArray.Length; i++)
                 {
                     len[i] = new UsrValue(bank.SizeMinArray[i], "{0}");
                 }
-                Min.AddItem(len, (ushort)bank.SizeMin);
+                Min.AddItem(len, bank.SizeMin);
 
                 labTime.Visibility = Visibility.Visible;
                 UpdateRestore(bank.StayTime);
@@ -267,10 +266,10 @@ namespace SafetyDesigner.BinObj.Vf
         {
             // Rounds rpm to hundreds, so 900 rpm gives 9 and 1450 rpm gives 15 (14.5 rounds to
             // even, then hits the 14/15/16 case).
-            var ctl2Val = Math.Round(rpm / 100f, 0);
+            var rpmHundreds = Math.Round(rpm / 100f, 0);
             // Milliseconds per step for each speed band. Any speed outside the listed bands gives
             // 0, so both labels then show 0 ms.
-            float flex = ctl2Val switch
+            float stepMs = rpmHundreds switch
             {
                 5 or 6 => 100,
                 8 or 9 => 66.7f,
@@ -279,9 +278,9 @@ namespace SafetyDesigner.BinObj.Vf
             };
             // Response covers stayTime + 1 steps. At 900 rpm with stayTime 2 this is 3 * 66.7 =
             // 200 ms.
-            labResponse.Content = $"{"Response".ToI18N()}: {(stayTime + 1) * flex:f0} ms";
+            labResponse.Content = $"{"Response".ToI18N()}: {(stayTime + 1) * stepMs:f0} ms";
             // Restore is always four steps, whatever the stay time: 4 * 66.7 = 267 ms at 900 rpm.
-            labRestore.Content = $"{"Restore".ToI18N()}: {flex * 4:f0} ms";
+            labRestore.Content = $"{"Restore".ToI18N()}: {stepMs * 4:f0} ms";
         }
 
         #endregion base
