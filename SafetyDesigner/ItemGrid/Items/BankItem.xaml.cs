@@ -66,7 +66,7 @@ namespace SafetyDesigner.ItemGrid.Items
             LangUpdate();
         }
 
-        public BankItem(BankObj bank) : this((ushort)bank.BankId, bank) { }
+        public BankItem(BankObj bank) : this(bank.BankId, bank) { }
 
         #region 设置Bank颜色 
 

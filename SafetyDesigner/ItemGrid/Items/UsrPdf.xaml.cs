@@ -47,8 +47,7 @@ namespace SafetyDesigner.ItemGrid.Items
                         using (pdfDoc = PdfDocument.Load(file))
                         {
                             using var image = pdfDoc.Render(0, 300, 300, PdfRenderFlags.Transparent);
-                            var bitmap = image.BitmapToBitmapImage(ImageFormat.Bmp);
-                            return bitmap;
+                            return image.BitmapToBitmapImage(ImageFormat.Bmp);
                         }
                     }, tokenSource.Token);
                 }
