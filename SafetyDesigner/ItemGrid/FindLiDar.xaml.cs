@@ -65,11 +65,11 @@ namespace SafetyDesigner.ItemGrid
                 }
                 Dispatcher.Invoke(new Action(() =>
                 {
-                    var bin = Model.SupportList.Find(child => child.ModelID == info.ModelID);
-                    if (bin != null)
+                    var supported = Model.SupportList.Find(child => child.ModelID == info.ModelID);
+                    if (supported != null)
                     {
-                        info.BinPort = bin.BinPort;
-                        info.Icon = bin.Icon;
+                        info.BinPort = supported.BinPort;
+                        info.Icon = supported.Icon;
                         lstBox.Items.Add(new FindLiDarItem(info));
                     }
 
@@ -118,8 +118,8 @@ namespace SafetyDesigner.ItemGrid
                     // Search is stopped before any model checks, so it is not restarted if this
                     // step fails or returns early.
                     search.Dispose();
-                    var typ = Model.CurrentLiDar.ModelID;
-                    IrLogExpand.ToDebug(string.Format("BtnNext_OnClick ModelId:0x{0:X4}", typ), "");
+                    var modelId = Model.CurrentLiDar.ModelID;
+                    IrLogExpand.ToDebug(string.Format("BtnNext_OnClick ModelId:0x{0:X4}", modelId), "");
 
                     // The address part of Host ("ip:port") is compared with the local address the
                     // device was found on; a mismatch means point data will not reach this PC.
@@ -127,7 +127,7 @@ namespace SafetyDesigner.ItemGrid
                     {
                         var warn = new StringBuilder();
                         warn.AppendLine("The sensor's host configuration <" + Model.CurrentLiDar.Host + ">, doesn't match the local IP <" + Model.CurrentLiDar.Bind + ">, you can not receive the point data.");
-                        switch (typ)
+                        switch (modelId)
                         {
                             // Model 769: OK rewrites the host and continues to the next page;
                             // Cancel stays here.
@@ -160,35 +160,35 @@ namespace SafetyDesigner.ItemGrid
                                 }
                                 return;
                             default:
-                                throw new Exception(string.Format("{0}:0x{1:X4}", "Unknown model code".ToI18N(), typ));
+                                throw new Exception(string.Format("{0}:0x{1:X4}", "Unknown model code".ToI18N(), modelId));
                         }
                     }
 
                     // An IP means an online device whose bank data is read from it; without one an
                     // empty bin is built for offline editing.
-                    var isCreate = !string.IsNullOrEmpty(Model.CurrentLiDar.IP);
+                    var isOnline = !string.IsNullOrEmpty(Model.CurrentLiDar.IP);
                     FlashObj flashObj;
-                    switch (typ)
+                    switch (modelId)
                     {
                         case 321:
-                            flashObj = isCreate ? Model.GetBin<VbFlash>(Owner) : new VbFlash();
+                            flashObj = isOnline ? Model.GetBin<VbFlash>(Owner) : new VbFlash();
                             break;
                         case 769:
-                            flashObj = isCreate ? Model.GetBin<GsFlash>(Owner) : new GsFlash();
+                            flashObj = isOnline ? Model.GetBin<GsFlash>(Owner) : new GsFlash();
                             break;
                         case 577:
-                            flashObj = isCreate ? Model.GetBin<VfdFlash>(Owner) : new VfdFlash();
+                            flashObj = isOnline ? Model.GetBin<VfdFlash>(Owner) : new VfdFlash();
                             break;
                         case 289:
-                            flashObj = isCreate ? Model.GetBin<VfFlash>(Owner) : new VfFlash();
+                            flashObj = isOnline ? Model.GetBin<VfFlash>(Owner) : new VfFlash();
                             break;
                         default:
-                            throw new Exception(string.Format("{0}:0x{1:X4}", "Unknown model code".ToI18N(), typ));
+                            throw new Exception(string.Format("{0}:0x{1:X4}", "Unknown model code".ToI18N(), modelId));
                     }
 
                     // A null bin from an online device means the read failed and the step is
                     // aborted.
-                    if (isCreate && flashObj == null)
+                    if (isOnline && flashObj == null)
                     {
                         throw new Exception("Can't upload SafeAreaBank from LiDar".ToI18N());
                     }
@@ -202,17 +202,17 @@ namespace SafetyDesigner.ItemGrid
                     // VfdFlash (577) is a VfFlash, so it opens VfConfigs through the last branch.
                     if (flashObj is VbFlash)
                     {
-                        Model.OnStepPageChanged(new VbConfigs((VbFlash)flashObj, isCreate));
+                        Model.OnStepPageChanged(new VbConfigs(flashObj, isOnline));
                         return;
                     }
                     if (flashObj is GsFlash)
                     {
-                        Model.OnStepPageChanged(new GsConfigs((GsFlash)flashObj, isCreate));
+                        Model.OnStepPageChanged(new GsConfigs(flashObj, isOnline));
                         return;
                     }
                     if (flashObj is VfFlash)
                     {
-                        Model.OnStepPageChanged(new VfConfigs((VfFlash)flashObj, isCreate));
+                        Model.OnStepPageChanged(new VfConfigs(flashObj, isOnline));
                     }
                     return;
                 }
@@ -313,13 +313,11 @@ namespace SafetyDesigner.ItemGrid
                     // only real tab switches go on.
                     if (e.AddedItems != null && e.AddedItems.Count > 0)
                     {
-                        var temp = e.AddedItems[0] as TabItem;
-                        if (temp == null) return;
+                        if (!(e.AddedItems[0] is TabItem)) return;
                     }
                     if (e.RemovedItems != null && e.RemovedItems.Count > 0)
                     {
-                        var temp = e.RemovedItems[0] as TabItem;
-                        if (temp == null) return;
+                        if (!(e.RemovedItems[0] is TabItem)) return;
                     }
                     switch (tabItem.Name)
                     {
