@@ -96,7 +96,7 @@ namespace SafetyDesigner.ItemGrid
                 view.ConnLiDar();
                 View.Child = view;
                 // Model 289 is shown with ShowMode(false), every other model with ShowMode(true).
-                view.CfView.ShowMode(FlashBin.ModelId == 289 ? false : true);
+                view.CfView.ShowMode(FlashBin.ModelId != 289);
                 // Subscribe before CheckSafeZone so the first reply is not lost.
                 safeLiDar.CheckSafeZone();
             }
@@ -218,12 +218,11 @@ namespace SafetyDesigner.ItemGrid
             var menu = sender as MenuItem;
             if (menu != null)
             {
-                var tag = menu.Tag;
-                if (tag as string == "LiDAR Web Page")
+                if (menu.Tag as string == "LiDAR Web Page")
                 {
                     if (Model.CurrentLiDar != null && !string.IsNullOrEmpty(Model.CurrentLiDar.IP))
                     {
-                        System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo("http://" + Model.CurrentLiDar.IP) {UseShellExecute = true});
+                        Process.Start(new ProcessStartInfo("http://" + Model.CurrentLiDar.IP) {UseShellExecute = true});
                     }
                 }
                 else
@@ -240,8 +239,7 @@ namespace SafetyDesigner.ItemGrid
         {
             if (View.Child is IDisposable)
             {
-                var temp = View.Child as IDisposable;
-                temp.Dispose();
+                (View.Child as IDisposable).Dispose();
             }
         }
 
@@ -266,33 +264,33 @@ namespace SafetyDesigner.ItemGrid
                     // Integer division runs before the cast, so 650 RPM gives stage 6 and 1499
                     // gives stage 14.
                     var rpmStage = Math.Floor((float)(rpm / 100));
-                    float rpmModel;
+                    float periodMs;
                     // Stages 5-6 map to 100, 8-9 to 66.7 and 14-16 to 40; any other speed,
                     // including 0 before data arrives, gives 0 and so shows 0 ms.
                     switch ((int)rpmStage)
                     {
                         case 5:
                         case 6:
-                            rpmModel = 100f;
+                            periodMs = 100f;
                             break;
                         case 8:
                         case 9:
-                            rpmModel = 66.7f;
+                            periodMs = 66.7f;
                             break;
                         case 14:
                         case 15:
                         case 16:
-                            rpmModel = 40f;
+                            periodMs = 40f;
                             break;
                         default:
-                            rpmModel = 0;
+                            periodMs = 0;
                             break;
                     }
                     // Response is (StayTime + 1) times the stage value: StayTime 2 at 600 RPM
                     // gives 3 x 100 = 300 ms.
-                    labResponse.Content = string.Format("{0}: {1:f0} ms", Lang.ToI18N("Response"), (vf.StayTime + 1) * rpmModel);
+                    labResponse.Content = string.Format("{0}: {1:f0} ms", Lang.ToI18N("Response"), (vf.StayTime + 1) * periodMs);
                     // Restore is four times the stage value, e.g. 4 x 40 = 160 ms at 1500 RPM.
-                    labRestore.Content = string.Format("{0}: {1:f0} ms", Lang.ToI18N("Restore"), rpmModel * 4);
+                    labRestore.Content = string.Format("{0}: {1:f0} ms", Lang.ToI18N("Restore"), periodMs * 4);
                     vfInfo.Visibility = Visibility.Visible;
                 }
                 else if (bank is GsBinBank)
