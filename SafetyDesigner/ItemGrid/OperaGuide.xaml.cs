@@ -76,7 +76,7 @@ namespace SafetyDesigner.ItemGrid
                     case "Open":
                     {
                         //选择Bin文件
-                        Microsoft.Win32.OpenFileDialog ofnDlg = new OpenFileDialog
+                        OpenFileDialog ofnDlg = new OpenFileDialog
                         {
                             Filter = Lang.ToI18N("Safety Designer Project") + "(*.bin)|*.bin",
                             Multiselect = false
