@@ -100,20 +100,19 @@ namespace SafetyDesigner
             if (sender is ISetCheck item)
             {
                 // Uncheck all other items in the panel
-                foreach (var wrapPanelChild in panel.Children.OfType<ISetCheck>())
+                foreach (var panelChild in panel.Children.OfType<ISetCheck>())
                 {
                     // Clicking Home raises a fresh OperaGuide even when it is already shown.
-                    if (wrapPanelChild == item)
+                    if (panelChild == item)
                     {
-                        var que = item.Tag.ToString();
-                        if (que == "Home")
+                        if (item.Tag.ToString() == "Home")
                         {
                             Model.OnStepPageChanged(new OperaGuide());
                         }
                     }
                     // Only the clicked item stays checked; every other ISetCheck in the same panel
                     // is cleared.
-                    wrapPanelChild.SetCheck(wrapPanelChild == item);
+                    panelChild.SetCheck(panelChild == item);
                 }
             }
         }
@@ -202,15 +201,15 @@ namespace SafetyDesigner
             }
             titleHome.Text = Lang.ToI18N("Home");
             Wire.Header = Lang.ToI18N("Wire connection");
-            if (MeuOpt.Header is UsrTitle item) item.Text = Lang.ToI18N("Options");
-            if (MeuLang.Header is UsrTitle item1) item1.Text = Lang.ToI18N("Language");
-            if (MeuHelp.Header is UsrTitle item2) item2.Text = Lang.ToI18N("Help");
+            if (MeuOpt.Header is UsrTitle optTitle) optTitle.Text = Lang.ToI18N("Options");
+            if (MeuLang.Header is UsrTitle langTitle) langTitle.Text = Lang.ToI18N("Language");
+            if (MeuHelp.Header is UsrTitle helpTitle) helpTitle.Text = Lang.ToI18N("Help");
             // Language changes are passed on to the current page and to any Help items that handle
             // them.
             if (ContentGrid.Child is ILangUpdate child) child.LangUpdate();
-            foreach (var ass in MeuHelp.Items.OfType<ILangUpdate>())
+            foreach (var helpItem in MeuHelp.Items.OfType<ILangUpdate>())
             {
-                ass.LangUpdate();
+                helpItem.LangUpdate();
             }
         }
 
