@@ -36,12 +36,12 @@ namespace SafetyDesigner.Public
         /// <summary>
         /// 触发页面更改事件的
         /// </summary>
-        /// <param name="flash"></param>
+        /// <param name="sender"></param>
         /// <param name="page"></param>
-        public static void OnStepPageChanged(object flash, UIElement page)
+        public static void OnStepPageChanged(object sender, UIElement page)
         {
             // The sender may be null, as in the overload below.
-            StepPageChanged?.Invoke(flash, page);
+            StepPageChanged?.Invoke(sender, page);
         }
 
         /// <summary>
@@ -87,9 +87,9 @@ namespace SafetyDesigner.Public
             BankChanged?.Invoke(bank, areaId);
         }
 
-        public static event EventHandler<LiDarHelper.BinObj.Base.BankObj> BankBuild;
+        public static event EventHandler<BankObj> BankBuild;
 
-        public static void OnBankBuild(LiDarHelper.BinObj.Base.BankObj e = null)
+        public static void OnBankBuild(BankObj e = null)
         {
             // The sender is always null.
             BankBuild?.Invoke(null, e);
@@ -125,10 +125,10 @@ namespace SafetyDesigner.Public
                 // Each plugin becomes one NetInfo entry. If one fails, the error is logged and the
                 // entries added before it remain.
                 if (LiDarFactory.PluginsList.Any())
-                    foreach (var lidarPlugins in LiDarFactory.PluginsList)
+                    foreach (var lidarPlugin in LiDarFactory.PluginsList)
                     {
-                        var data = new NetInfo(lidarPlugins);
-                        System.Console.WriteLine(data);
+                        var data = new NetInfo(lidarPlugin);
+                        Console.WriteLine(data);
                         SupportList.Add(data);
                     }
             }
@@ -151,7 +151,7 @@ namespace SafetyDesigner.Public
         /// <typeparam name="T">比如 BankObj IsmObj</typeparam>
         /// <param name="owner"></param>
         /// <returns></returns>
-        public static T GetBin<T>(System.Windows.Window owner= null) where T : FlashObj, new()
+        public static T GetBin<T>(Window owner= null) where T : FlashObj, new()
         {
             // CurrentLiDar must be set before this is called. The upload dialog reads its IP and
             // BinPort.
