@@ -49,12 +49,12 @@ namespace SafetyDesigner.ItemGrid.Items
         /// Replaces all items. It selects the item whose Value equals currentValue, and the last
         /// one wins if values repeat. With no match it selects the first.
         /// </summary>
-        public void AddItem(UsrValue[] value, ushort currentValue)
+        public void AddItem(UsrValue[] values, ushort currentValue)
         {
             // Clearing while an item is selected raises SelectionChanged, so TextChanged fires
             // during the refill as well.
             cmbBox.Items.Clear();
-            foreach (var usrValue in value)
+            foreach (var usrValue in values)
             {
                 cmbBox.Items.Add(usrValue);
                 if (currentValue == usrValue.Value) cmbBox.SelectedItem = usrValue;

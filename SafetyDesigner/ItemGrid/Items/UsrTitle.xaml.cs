@@ -12,7 +12,7 @@ namespace SafetyDesigner.ItemGrid.Items {
         /// <summary>
         /// When true, SetCheck ignores every call, so the title never toggles or recolours.
         /// </summary>
-        private readonly bool meuFlag;
+        private readonly bool isMenuHeader;
         public static readonly DependencyProperty TextProperty =
             DependencyProperty.Register("Text", typeof(string), typeof(UsrTitle));
 
@@ -34,8 +34,8 @@ namespace SafetyDesigner.ItemGrid.Items {
         }
 
 
-        public UsrTitle(bool meu) {
-            meuFlag = meu;
+        public UsrTitle(bool menuHeader) {
+            isMenuHeader = menuHeader;
             InitializeComponent();
             // Loaded applies the starting Check styling; each mouse release flips it.
             Loaded += (a, b) => SetCheck(Check);
@@ -46,7 +46,7 @@ namespace SafetyDesigner.ItemGrid.Items {
 
 
         public void SetCheck(bool value) {
-            if (!meuFlag) {
+            if (!isMenuHeader) {
                 Check = value;
                 // Selected uses TitleMenuOn and shows the underline; otherwise TitleMenuOff, and
                 // the hidden underline keeps its space.
