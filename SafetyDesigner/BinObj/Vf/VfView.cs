@@ -264,7 +264,7 @@ namespace SafetyDesigner.BinObj.Vf
         /// <param name="stayTime"></param>
         public void UpdateRestore(int stayTime)
         {
-            // Rounds rpm to hundreds, so 900 rpm gives 9 and 1450 rpm gives 15 (14.5 rounds to
+            // Rounds rpm to hundreds, so 900 rpm gives 9 and 1450 rpm gives 14 (14.5 rounds to
             // even, then hits the 14/15/16 case).
             var rpmHundreds = Math.Round(rpm / 100f, 0);
             // Milliseconds per step for each speed band. Any speed outside the listed bands gives
